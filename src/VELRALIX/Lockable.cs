@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+using IOU;
+using VELRALIX;
+using System;
+using System.Collections.Generic;
+using Vexe.Runtime.Types;
+
+namespace VELRALIX
+{
+	/// <summary>
+	/// Needs an Openable on the same object, which holds the actual locked state.
+	/// </summary>
+	[Serializable, RequireComponent (typeof (Openable))]
+	[DefineCategory("Status", "Events")]
+	public class Lockable:Actions
+	{
+		Openable openableModule;
+		public VELRALIX_Item Unlocker;
+
+		void Awake()
+		{
+			 openableModule = GetComponent<Openable>();
+		}
+
+		/// <summary>
+		/// Does nothing except wait briefly.
+		/// </summary>
+		public override IEnumerator ExecuteAction ()
+		{
+			yield return new WaitForSeconds (.1f);
+		}
+	}
+}
