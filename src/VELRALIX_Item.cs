@@ -100,7 +100,7 @@ public class VELRALIX_Item : MonoBehaviour {
 		if(item.cutscene != null) {
 			Cutscene _cutscene = item.cutscene;
 			// A cutscene plays only once, and only when its trigger is Combine.
-			if(!_cutscene.HasRunOnce() && _cutscene.triggerModule == Cutscenes.TriggerModulesList.Combine)
+			if(!_cutscene.HasRunOnce() && _cutscene.triggerModule == VELRALIX.Cutscenes.TriggerModulesList.Combine)
 			{
 				_cutscene.Begin ();
 			}
@@ -159,7 +159,7 @@ public class VELRALIX_Item : MonoBehaviour {
 		{
 		yield return new WaitForSeconds(.1f);
 		}
-		actor.MoveTo(transform.position, VELRALIX_PlayerMovement.ii.movementSpeed);
+		StartCoroutine(actor.MoveTo(transform.position, VELRALIX_PlayerMovement.ii.movementSpeed));
 		while(actor.WALKING || VELRALIX_GameState.ii.BUSY)
 		{
 		yield return new WaitForSeconds(.1f);

@@ -101,7 +101,7 @@ public class VELRALIX_Openable : MonoBehaviour {
 		if(GetComponentInChildren<Cutscene>()!=null)
 		{
 			Cutscene _cutscene = GetComponentInChildren<Cutscene>();
-			if(!_cutscene.HasRunOnce() && _cutscene.triggerModule == Cutscenes.TriggerModulesList.Open)
+			if(!_cutscene.HasRunOnce() && _cutscene.triggerModule == VELRALIX.Cutscenes.TriggerModulesList.Open)
 			{
 				_cutscene.Begin ();
 				return;
@@ -112,7 +112,7 @@ public class VELRALIX_Openable : MonoBehaviour {
 		// walks to the focused object, not to this one.
 		if(movePlayerBeforeOpen){
 			VELRALIX_GameState.ii.CUTSCENE = true;
-			VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed);
+			StartCoroutine(VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed));
 		}
 		StartCoroutine("IOpen");
 		// If the player is idle, IOpen finishes before this line runs. If the player is still
@@ -148,7 +148,7 @@ public class VELRALIX_Openable : MonoBehaviour {
 	public void Unlock(){
 		if(movePlayerBeforeOpen){
 			VELRALIX_GameState.ii.CUTSCENE = true;
-			VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed);
+			StartCoroutine(VELRALIX_Player.ii.MoveTo(VELRALIX_Player.ii.FocusedObject.transform.position, VELRALIX_PlayerMovement.ii.movementSpeed));
 		}
 		StartCoroutine("IUnlock");
 	}

@@ -167,7 +167,7 @@ namespace VELRALIX{
 				// one, Exit is always offered.
 				if(gameObject.GetComponent<Openable>() != null)
 				{
-					if(gameObject.GetComponent<Openable>().State == Openable.DoorStates.Open)
+					if(gameObject.GetComponent<Openable>().State == OpenableStates.Open)
 					{
 						exit = true;
 						if(allowedActions == null || !allowedActions.Contains(ActorActions.Exit))

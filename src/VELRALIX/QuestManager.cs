@@ -122,33 +122,33 @@ namespace VELRALIX
 
             QuestParser.ParseDataFile(questsPath,
 
-                whenHeaderFound: (header) => //On Header
+                onHeader: (header) => //On Header
                 {
                     quest = new Quest(header);
                     _header = header;
                 },
 
-                whenSubHeaderFound: (subHeader) => //On SubHeader
+                onSubHeader: (subHeader) => //On SubHeader
                 {
                     currentSubheader = subHeader;
                     // Assumes a header came before any subheader; otherwise quest is null.
                     quest.Initialize();
                 },
 
-                whenBetweenSubHeader: (subHeaderType) => {},//On Between SubHeaders
+                onSubPropertyEnter: (subHeaderType) => {},//On Between SubHeaders
 
-                afterFound: () =>  {}, //On After Found
+                onSubPropertyExit: () =>  {}, //On After Found
 
 
 
-                onParseFinished: () =>
+                onQuestEnd: () =>
                 {
-                    // Only the last header's quest is added when parsing finishes, and Add throws
-                    // if that name is already in the list.
+                    // Each quest is added at its closing brace, and Add throws if that name is
+                    // already in the list.
                     questList.Add(_header, quest);
                 },
 
-                whenKeyValueFound: whenKeyValueFound
+                setPropertyValue: whenKeyValueFound
             );
         }
 
