@@ -69,8 +69,7 @@ namespace VELRALIX
 
         public void Hide()
         {
-            // The loop stops at Length - 1, so the last button is never deactivated here.
-            for (int i = 0; i < buttons.Length - 1; i++)
+            for (int i = 0; i < buttons.Length; i++)
             {
                 if (buttons[i].isActiveAndEnabled)
                     buttons[i].gameObject.SetActive(false);

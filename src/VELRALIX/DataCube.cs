@@ -49,12 +49,12 @@ namespace VELRALIX
 		}
 
 		/// <summary>
-		/// Hands over the log, then polls every 0.1 seconds until the reader is closed, so the
+		/// Hands over the log that dataLogID names, then polls every 0.1 seconds until the reader is closed, so the
 		/// action only ends when reading ends.
 		/// </summary>
 		public override IEnumerator ExecuteAction ()
 		{
-				DataLogController.ii.ReceiveDatalog(datalog);
+				DataLogController.ii.ReceiveDatalog(dataLogID);
 				while(VELRALIX_GameState.ii.DATALOG_READER_OPEN)
 				{
 					yield return new WaitForSeconds(.1f);

@@ -452,7 +452,7 @@ namespace VELRALIX {
         [Comment("Enable/Disable a Sprite Renderer visibility.", true)]
         public SpriteRenderer spriteRenderer;
 
-        bool enable;
+        public bool enable;
 
         public override IEnumerator IExecute() {
 

@@ -24,10 +24,15 @@ namespace VELRALIX
 		}
 
 		/// <summary>
-		/// Does nothing except wait briefly.
+		/// A locked openable becomes Closed and the player says the unlock line.
 		/// </summary>
 		public override IEnumerator ExecuteAction ()
 		{
+			if(openableModule.State == OpenableStates.Locked)
+			{
+				openableModule.State = OpenableStates.Closed;
+				yield return StartCoroutine(VELRALIX_Player.ii.ISay(VELRALIX_Defaults.ii.GetUnlockDefaults()));
+			}
 			yield return new WaitForSeconds (.1f);
 		}
 	}

@@ -81,9 +81,7 @@ namespace VELRALIX
                 Inbox.Add(e.Username, new PrivateMessage());
             }
 
-            // Looks for the key among the values, not the keys, so it catches a repeat only if
-            // some stored message equals the key.
-            if(Inbox[e.Username].ContainsValue(e.PMKey))
+            if(Inbox[e.Username].ContainsKey(e.PMKey))
             {
                 Debug.LogWarning("PM Already received : " + e.PMKey);
                 return;

@@ -39,10 +39,9 @@ namespace VELRALIX
 
 		[Show]public void LoadRoom(Room room , float fadeSpeed = 5f)
 		{
-			// The fade runs as a coroutine while the player is added right away, so AddActor
-			// targets the old activeRoom, which this code never reassigns.
+			// The fade runs as a coroutine while the player is added to the new room right away.
 			StartCoroutine(ILoadRoom(room , fadeSpeed, false));
-            activeRoom.AddActor(VELRALIX_Player.ii, null);
+            room.AddActor(VELRALIX_Player.ii, null);
 		}
 
 		public IEnumerator ILoadRoom(Room room , float fadeSpeed = 5f , bool noFadeOut = false)
