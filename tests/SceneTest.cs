@@ -55,10 +55,10 @@ public abstract class SceneTest : IDisposable
     {
         RunUntil(() => actor.speechTextUI.text != "", 10, false);
         Host.PressMouseButton(0);
-        Host.Frame();
+        Host.RunSeconds(0.1f);
         string line = actor.speechTextUI.text;
         Host.PressMouseButton(0);
-        Host.Frame();
+        Host.RunSeconds(0.2f);
         return line;
     }
 }
