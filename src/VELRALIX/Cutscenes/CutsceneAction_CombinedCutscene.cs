@@ -44,7 +44,7 @@ namespace VELRALIX.Cutscenes {
                  this.CutscenesActionsHolder = CutscenesActionsHolder;
             }
             else
-                CutscenesActionsHolder = gameObject.GetComponentInChildren<CutsceneAction>().gameObject;
+                CutscenesActionsHolder = this.CutscenesActionsHolder = gameObject.GetComponentInChildren<CutsceneAction>().gameObject;
 
             // A filled slot is never overwritten. It has to be emptied first.
             if (combinedActions[index] != null)

@@ -1,0 +1,282 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using VELRALIX;
+using VELRALIX.Cutscenes;
+using Xunit;
+
+/// <summary>
+/// Speech commands, rooms, the cameras, cutscenes, game events, JukeBox, SetParam and
+/// VELRALIX_Dialogue2.
+/// </summary>
+public class EventTests : SceneTest
+{
+    static void Run(IEnumerator routine, float seconds = 20)
+    {
+        var co = CutsceneController.ii.StartCoroutine(routine);
+        bool done = false;
+        CutsceneController.ii.StartCoroutine(Wait(co, () => done = true));
+        RunUntil(() => done, seconds);
+    }
+
+    static IEnumerator Wait(Coroutine co, System.Action then)
+    {
+        yield return co;
+        then();
+    }
+
+    [Fact]
+    public void InlineCommandsRunBeforeTheirBubbleAndAWrongCountStopsTheRest()
+    {
+        var cam = CutsceneCamera.ii.cam;
+        Player.Say("<FadeOut(50)>Dark.\n<FadeIn(50)><Zoom(0.5,0.05)>Zoomed.\n<ClosingOn(Poster,0.5)>Close.");
+        Assert.Equal("Dark.", NextLine(Player));
+        Assert.True(VELRALIX_CameraEffects.ii.FadedOut);
+        Assert.Equal("Zoomed.", NextLine(Player));
+        Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
+        Assert.True(cam.orthographicSize < Camera.main.orthographicSize);
+        Assert.Equal("Close.", NextLine(Player));
+        Assert.Equal(1.25f, cam.orthographicSize, 3);
+        Assert.Equal(Get<Transform>("Poster").position, cam.transform.position);
+
+        Player.Say("<Default()><PanTo(Npc,5)>Panned.");
+        Assert.Equal("Panned.", NextLine(Player));
+        Assert.Equal((Vector2)Get<Transform>("Npc").position, (Vector2)cam.transform.position, new Vector2Comparer());
+
+        Player.Say("<FadeOut(1,2)><FadeIn(50)>Still dark.");
+        Assert.Equal("Still dark.", NextLine(Player));
+        Assert.Contains(logs, l => l.Contains("Incorrect Number of parameters forFadeOut"));
+        Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
+    }
+
+    [Fact]
+    public void EmotionTagsSetTheFaceAndAnimatedTextOffWaitsTheReadingTime()
+    {
+        var head = Player.headAnimator;
+        Player.Say("[happy] Great!");
+        RunUntil(() => Player.speechTextUI.text != "", 5, false);
+        Assert.Equal(1, head.GetInteger("Emotion"));
+        NextLine(Player);
+        Player.Say("Oh no [sad]");
+        Assert.Equal("Oh no", NextLine(Player));
+        Host.RunSeconds(0.5f);
+        Assert.Equal(2, head.GetInteger("Emotion"));
+
+        Player.animateText = false;
+        Player.Say("One two three four five six\nSeven");
+        Host.Frame();
+        Assert.Equal("One two three four five six", Player.speechTextUI.text);
+        Host.RunSeconds(2.1f);
+        Assert.Equal("Seven", Player.speechTextUI.text);
+        Host.RunSeconds(1.1f);
+        Assert.False(Player.TALKING);
+    }
+
+    [Fact]
+    public void LoadRoomMovesThePlayerAndACinematicRoomRunsItsEventsWhenItLoads()
+    {
+        var room2 = Get<Room>("Room2");
+        RoomManager.ii.LoadRoom(room2);
+        Assert.Same(room2, Player.CurrentRoom);
+        Assert.DoesNotContain(Player, Get<Room>("Room1").ActorsInRoom);
+        RunUntil(() => RoomManager.ii.activeRoom == room2 && VELRALIX_CameraEffects.ii.FadedIn);
+        Assert.Same(room2.GetComponentInChildren<VELRALIX_Grid>(), WalkableArea.ii.grid);
+
+        var cinematic = Get<Room>("CinematicRoom");
+        RoomManager.ii.LoadRoom(cinematic);
+        RunUntil(() => GameObject.Find("CinematicProp") != null);
+        Assert.Same(RoomManager.ii.CinematicRoomActorSpeechUI, Player.speechTextUI);
+        Assert.False(Player.bodySpriteRenderer.enabled);
+    }
+
+    [Fact]
+    public void OnlyTheCutsceneCamerasOwnerCanCloseIt()
+    {
+        var camera = CutsceneCamera.ii;
+        camera.Enable("first");
+        camera.Enable("second");
+        camera.Disable("second");
+        Assert.True(camera.cam.enabled);
+        Assert.True(VELRALIX_GameState.ii.CUTSCENE);
+        Assert.Contains(logs, l => l.Contains("only first has permission"));
+        camera.Disable("first");
+        Assert.False(camera.cam.enabled);
+        Assert.True(Inventory.ii.inventoryCanvas.enabled);
+        Assert.Equal(new Vector2(-8.89f, -5), Camera.main.BoundsMin(), new Vector2Comparer());
+    }
+
+    class Vector2Comparer : IEqualityComparer<Vector2>
+    {
+        public bool Equals(Vector2 a, Vector2 b) { return Vector2.Distance(a, b) < 0.01f; }
+        public int GetHashCode(Vector2 v) { return 0; }
+    }
+
+    [Fact]
+    public void CameraBoundKeepsTheCloseUpCameraInsideItsMap()
+    {
+        var closeUp = Get<Camera>("PlayerCloseUp");
+        closeUp.orthographicSize = 2;
+        closeUp.transform.position = new Vector3(20, 20);
+        Host.Frame();
+        Assert.Equal(new Vector2(8.9f - 2 * 1920f / 1080, 3), (Vector2)closeUp.transform.position, new Vector2Comparer());
+        closeUp.orthographicSize = 9;
+        Host.Frame();
+        Assert.Equal(5, closeUp.orthographicSize);
+
+        var flipped = Get<VELRALIX_CloseUpCam>("PlayerCloseUp");
+        flipped.Show();
+        Assert.True(flipped.cam.enabled);
+        Assert.Same(flipped.closeUpText, Player.speechTextUI);
+        flipped.Hide();
+        Assert.Same(Player.mainCamSpeechTextUI, Player.speechTextUI);
+    }
+
+    [Fact]
+    public void TheRadiosCutSceneSaysItsLinesInOrderAndResets()
+    {
+        Commands.Click("Radio", 0);
+        Commands.Press("PopupButton0");
+        Assert.Equal("Is this thing on?", NextLine(Player));
+        RunUntil(() => Player.speechTextUI == Player.closeUpCamSpeechTextUI, 5, false);
+        Assert.True(Player.CloseUpCamera.cam.enabled);
+        Assert.Equal("Up close.", NextLine(Player));
+        Assert.Equal("Done.", NextLine(Player));
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Assert.False(Player.CloseUpCamera.cam.enabled);
+        var scene = (CutScene)Get<VELRALIX.Usables.OnOffSwitch>("Radio").afterActionEvents[0];
+        Assert.True(scene.hasRun && scene.isDone);
+        Assert.All(scene.Actions, a => Assert.False(a.started || a.ended));
+        Assert.False(CutsceneCamera.ii.cam.enabled);
+    }
+
+    [Fact]
+    public void TheCutscenePlaysItsActionsInOrderAndTheCombinedOneEndsAfterAllOfThem()
+    {
+        var cutscene = Get<Cutscene>("NpcCutscene");
+        var actions = cutscene.cutsceneActions;
+        var combined = (CutsceneAction_CombinedCutscene)actions[2];
+        cutscene.Begin();
+        Assert.True(actions[0].started);
+        Assert.False(actions[1].ended);
+        RunUntil(() => logs.Contains("Log: Together one"));
+        Assert.True(actions[0].ended);
+        Assert.Equal(logs.IndexOf("Log: Hello from the cutscene") + 1, logs.IndexOf("Log: Together one"));
+        Assert.True(Vector2.Distance(new Vector2(3, -2.5f), Get<Transform>("Npc").position) < 0.5f);
+        Host.RunSeconds(0.6f);
+        Assert.True(combined.combinedActions[0].ended);
+        Assert.False(combined.ended);
+        RunUntil(() => cutscene.HasRunOnce());
+        Assert.All(actions, a => Assert.False(a.ended));
+
+        var field = typeof(CutsceneAction_CombinedCutscene).GetField("ActionToAdd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        field.SetValue(combined, List.DebugLog);
+        combined.combinedActions.Add(null);
+        combined.AddAction(null, 2);
+        Assert.IsType<CutsceneAction_DebugLog>(combined.combinedActions[2]);
+        typeof(CutsceneAction_CombinedCutscene).GetMethod("DeleteAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .Invoke(combined, new object[] { combined.combinedActions[2], 2 });
+        Assert.Null(combined.combinedActions[2]);
+    }
+
+    [Fact]
+    public void TheLeversEventsCutToTheCinematicRoomAndDoWhatTheySay()
+    {
+        RoomManager.ii.LoadRoom(Get<Room>("Room2"));
+        Host.RunSeconds(2);
+        var crate = Get<Transform>("Crate");
+        var npc = Get<NPC>("Npc");
+        Commands.Click("Lever", 0);
+        Commands.Press("PopupButton0");
+        RunUntil(() => GameObject.Find("CinematicProp") != null);
+        Assert.Equal(Get<Transform>("CinematicRoom").position, Camera.main.transform.position);
+        RunUntil(() => Camera.main.transform.position == Get<Transform>("Room2").position);
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Assert.False(crate.GetComponent<SpriteRenderer>().enabled);
+        Assert.Equal(Get<Transform>("CrateSpot").position, crate.position);
+        Assert.False(npc.headSpriteRenderer.enabled);
+        Assert.Equal("Started", QuestManager.ii.GetQuest("OpenTheChest").State);
+        Assert.True(Vector2.Distance(Player.transform.position, crate.GetComponent<InteractiveObject>().SweetSpot) < 0.5f);
+        Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
+    }
+
+    [Fact]
+    public void CameraEventsSimultaneousEventsAndMoveToRoom()
+    {
+        var cam = CutsceneCamera.ii.cam;
+        var poster = Get<InteractiveObject>("Poster");
+        var move = new CameraMove { to = poster, Speed = 2, PingPong = true };
+        var wait = new Wait { time = 1 };
+        float start = Time.time;
+        Run(new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { move, wait } }.IExecute());
+        Assert.True(move.isDone && wait.isDone);
+        Assert.True(Time.time - start >= 1);
+        Assert.Equal(Camera.main.transform.position, (Vector2)cam.transform.position, new Vector2Comparer());
+
+        var shake = new CameraShake { shakeTime = 0.5f, shakeAmount = 1 };
+        var before = cam.transform.position;
+        cam.transform.position = before;
+        CutsceneController.ii.StartCoroutine(shake.IExecute());
+        Host.RunSeconds(0.2f);
+        Assert.NotEqual(before, cam.transform.position);
+        RunUntil(() => shake.isDone);
+        Assert.Equal(before, cam.transform.position);
+
+        var closeOn = new CloseOn { Object = poster, zoomType = CloseOn.ZoomType.ZoomIn, waitTime = 0.1f };
+        Run(closeOn.IExecute());
+        Assert.Equal(0.75f, cam.orthographicSize, 2);
+        Assert.Equal(poster.transform.position, cam.transform.position);
+
+        var renderer = Get<SpriteRenderer>("Crate");
+        Run(new SpriteRendererVisibility { spriteRenderer = renderer, enable = false }.IExecute());
+        Assert.False(renderer.enabled);
+        Run(new SpriteRendererVisibility { spriteRenderer = renderer, enable = true }.IExecute());
+        Assert.True(renderer.enabled);
+        Run(new GameObjectVisibility { gameObject = renderer.gameObject, enable = false }.IExecute());
+        Assert.False(renderer.gameObject.activeSelf);
+
+        Run(new MoveToRoom { targetExit = Get<Exit>("BarEntrance"), fadeTime = 10 }.IExecute());
+        Assert.Same(Get<Room>("BarRoom"), RoomManager.ii.activeRoom);
+        Assert.Same(Get<Room>("BarRoom"), Player.CurrentRoom);
+    }
+
+    [Fact]
+    public void TheJukeBoxWrapsToTheFirstClip()
+    {
+        var jukeBox = Get<JukeBox>("JukeBox");
+        Assert.Same(jukeBox.musicCollection[1], jukeBox.audioSource.clip);
+        Host.RunSeconds(3);
+        Assert.Same(jukeBox.musicCollection[2], jukeBox.audioSource.clip);
+        Host.RunSeconds(4);
+        Assert.Same(jukeBox.musicCollection[0], jukeBox.audioSource.clip);
+    }
+
+    [Fact]
+    public void SetParamAndAnimateFollowTheAnimatorState()
+    {
+        var animator = Get<Animator>("Lamp");
+        var setParam = ScriptableObject.CreateInstance<SetParam>();
+        setParam.parameter = "Done";
+        setParam.state = true;
+        var animate = new Animate { animator = animator, trigger = "On", completedCondition = "Done" };
+        var co = CutsceneController.ii.StartCoroutine(animate.IExecute());
+        Host.RunSeconds(1);
+        Assert.True(animator.GetBool("On"));
+        Assert.DoesNotContain("Log: Animate done", logs);
+        setParam.OnStateEnter(animator, new AnimatorStateInfo(), 0);
+        RunUntil(() => logs.Contains("Log: Animate done"), 2);
+        setParam.OnStateExit(animator, new AnimatorStateInfo(), 0);
+        Assert.False(animator.GetBool("Done"));
+    }
+
+    [Fact]
+    public void Dialogue2PlaysItsNodesInOrder()
+    {
+        Assert.Contains("Log: Thanks, it's good to be here.", logs);
+        Commands.Call("Dialogue2", "VELRALIX_Dialogue2.TEST");
+        Assert.Equal("Anybody here?", NextLine(Player));
+        Assert.Equal("Just me.", NextLine(Get<NPC>("Npc")));
+        RunUntil(() => !CutsceneCamera.ii.cam.enabled, 3);
+        Assert.False(VELRALIX_GameState.ii.CUTSCENE);
+    }
+}
