@@ -173,6 +173,7 @@ public class Date : BaseBehaviour
 		fadein.fadeTime = 5f;
 		yield return StartCoroutine(fadein.IExecute());
 
+		winCanvas.gameObject.SetActive(true);
 		print("Win Game");
 		yield return new WaitForSeconds(0.01f);
 		CutsceneCamera.ii.Enable(false);

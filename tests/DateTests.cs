@@ -1,0 +1,107 @@
+using System.Linq;
+using UnityEngine;
+using VELRALIX;
+using Xunit;
+
+/// <summary>
+/// The speed-dating mini-game, played from the start button through the candidate's conversations.
+/// </summary>
+public class DateTests : SceneTest
+{
+    static readonly string[] winning = { "Music", "Love them", "Dance" };
+
+    Date date { get { return Get<Date>("Doris"); } }
+
+    public DateTests()
+    {
+        RoomManager.ii.LoadRoom(Get<Room>("BarRoom"));
+        Host.RunSeconds(2);
+        Commands.Press("StartButton");
+        RunUntil(() => !date.busy, 10);
+    }
+
+    static void Talk()
+    {
+        Commands.Click("Doris", 0);
+        Commands.Press("PopupButton" + Player.FocusedObject.allowedActions.IndexOf(ActorActions.Talk));
+    }
+
+    static string Choose(bool win)
+    {
+        RunUntil(() => VELRALIX_DialogueGUI.ii.IsOpen);
+        var buttons = VELRALIX_DialogueGUI.ii.Buttons;
+        int index = System.Array.FindIndex(buttons, b => !b.hidden && winning.Contains(b.buttonText.text) == win);
+        Commands.Press("Choice" + index);
+        return buttons[index].node.name;
+    }
+
+    [Fact]
+    public void ANewDateBringsACandidateWithASheetAndAConversationToTheTable()
+    {
+        Assert.False(GameObject.Find("Instructions") != null);
+        Assert.Equal("Dates Left: 5/5", Get<UnityEngine.UI.Text>("DatesLeft").text);
+        Assert.Contains(date.baseSpriteName, date.ladyCollection);
+        var sheet = Resources.LoadAll<Sprite>("Boxes/" + date.baseSpriteName);
+        Assert.Contains(date.sRenderer.sprite, sheet);
+        Assert.Contains(date.GetComponent<VELRALIX_Dialogue>().DialogueText, date.dialogCollection);
+        Assert.Equal(date.tableSpot.position, date.transform.position);
+    }
+
+    [Fact]
+    public void AChoiceIsSaidByThePlayerAndTheConversationFollowsIt()
+    {
+        Talk();
+        var line = Choose(false);
+        Assert.Equal(line, NextLine(Player));
+        Assert.False(VELRALIX_DialogueGUI.ii.IsOpen);
+    }
+
+    [Fact]
+    public void LoseDropsTheCandidateAndTheNextOneComes()
+    {
+        var first = date.baseSpriteName;
+        Talk();
+        Choose(false);
+        RunUntil(() => date.ladyCollection.Count == 4);
+        Assert.DoesNotContain(first, date.ladyCollection);
+        RunUntil(() => date.busy);
+        RunUntil(() => !date.busy);
+        Assert.Equal("Dates Left: 4/5", Get<UnityEngine.UI.Text>("DatesLeft").text);
+        Assert.Equal(date.tableSpot.position, date.transform.position);
+    }
+
+    [Fact]
+    public void WinPlaysTheWinSequence()
+    {
+        Talk();
+        Choose(true);
+        RunUntil(() => GameObject.Find("WinCanvas") != null);
+        var winRoom = Get<Room>("WinRoom");
+        Assert.Same(winRoom, RoomManager.ii.activeRoom);
+        Assert.Same(winRoom, date.GetComponent<NPC>().CurrentRoom);
+        Assert.Equal(Get<Transform>("WinCarlExit").position, Player.transform.position);
+        Assert.Equal(winRoom.transform.position, Camera.main.transform.position);
+        Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
+        Assert.Equal("It's a match!", Get<UnityEngine.UI.Text>("WinText").text);
+    }
+
+    [Fact]
+    public void NoCandidateLeftPlaysTheLoseSequenceAndRestartRebuildsTheScene()
+    {
+        date.ladyCollection.RemoveAll(l => l != date.baseSpriteName);
+        Talk();
+        Choose(false);
+        RunUntil(() => GameObject.Find("LoseCanvas") != null, 40);
+        Assert.Equal("Dates Left: 0/5", Get<UnityEngine.UI.Text>("DatesLeft").text);
+        Assert.Same(Get<Room>("LoseRoom"), Player.CurrentRoom);
+        Assert.Same(Get<Room>("LoseRoom"), RoomManager.ii.activeRoom);
+
+        var old = date;
+        Commands.Press("LoseRestart");
+        Assert.False(old);
+        Assert.NotNull(GameObject.Find("Instructions"));
+        Assert.Equal(5, date.ladyCollection.Count);
+        Host.RunSeconds(2);
+        Assert.Same(Get<Room>("Room1"), Player.CurrentRoom);
+    }
+}
