@@ -20,12 +20,6 @@ public class DateTests : SceneTest
         RunUntil(() => !date.busy, 10);
     }
 
-    static void Talk()
-    {
-        Commands.Click("Doris", 0);
-        Commands.Press("PopupButton" + Player.FocusedObject.allowedActions.IndexOf(ActorActions.Talk));
-    }
-
     static string Choose(bool win)
     {
         RunUntil(() => VELRALIX_DialogueGUI.ii.IsOpen);
@@ -50,7 +44,7 @@ public class DateTests : SceneTest
     [Fact]
     public void AChoiceIsSaidByThePlayerAndTheConversationFollowsIt()
     {
-        Talk();
+        Act("Doris", ActorActions.Talk);
         var line = Choose(false);
         Assert.Equal(line, NextLine(Player));
         Assert.False(VELRALIX_DialogueGUI.ii.IsOpen);
@@ -60,7 +54,7 @@ public class DateTests : SceneTest
     public void LoseDropsTheCandidateAndTheNextOneComes()
     {
         var first = date.baseSpriteName;
-        Talk();
+        Act("Doris", ActorActions.Talk);
         Choose(false);
         RunUntil(() => date.ladyCollection.Count == 4);
         Assert.DoesNotContain(first, date.ladyCollection);
@@ -73,7 +67,7 @@ public class DateTests : SceneTest
     [Fact]
     public void WinPlaysTheWinSequence()
     {
-        Talk();
+        Act("Doris", ActorActions.Talk);
         Choose(true);
         RunUntil(() => GameObject.Find("WinCanvas") != null);
         var winRoom = Get<Room>("WinRoom");
@@ -89,7 +83,7 @@ public class DateTests : SceneTest
     public void NoCandidateLeftPlaysTheLoseSequenceAndRestartRebuildsTheScene()
     {
         date.ladyCollection.RemoveAll(l => l != date.baseSpriteName);
-        Talk();
+        Act("Doris", ActorActions.Talk);
         Choose(false);
         RunUntil(() => GameObject.Find("LoseCanvas") != null, 40);
         Assert.Equal("Dates Left: 0/5", Get<UnityEngine.UI.Text>("DatesLeft").text);

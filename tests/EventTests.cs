@@ -135,8 +135,7 @@ public class EventTests : SceneTest
     [Fact]
     public void TheRadiosCutSceneSaysItsLinesInOrderAndResets()
     {
-        Commands.Click("Radio", 0);
-        Commands.Press("PopupButton0");
+        Act("Radio", ActorActions.Use);
         Assert.Equal("Is this thing on?", NextLine(Player));
         RunUntil(() => Player.speechTextUI == Player.closeUpCamSpeechTextUI, 5, false);
         Assert.True(Player.CloseUpCamera.cam.enabled);
@@ -182,12 +181,10 @@ public class EventTests : SceneTest
     [Fact]
     public void TheLeversEventsCutToTheCinematicRoomAndDoWhatTheySay()
     {
-        RoomManager.ii.LoadRoom(Get<Room>("Room2"));
-        Host.RunSeconds(2);
+        EnterRoom2();
         var crate = Get<Transform>("Crate");
         var npc = Get<NPC>("Npc");
-        Commands.Click("Lever", 0);
-        Commands.Press("PopupButton0");
+        Act("Lever", ActorActions.Use);
         RunUntil(() => GameObject.Find("CinematicProp") != null);
         Assert.Equal(Get<Transform>("CinematicRoom").position, Camera.main.transform.position);
         RunUntil(() => Camera.main.transform.position == Get<Transform>("Room2").position);

@@ -63,11 +63,8 @@ public class PhabletTests : SceneTest
     [Fact]
     public void UsingTheDataCubeOpensItsDatalogAndEndsWhenTheReaderCloses()
     {
-        Player.transform.position = new Vector3(30, -3);
-        RoomManager.ii.LoadRoom(Get<Room>("Room2"));
-        Host.RunSeconds(2);
-        Commands.Click("DataCube", 0);
-        Commands.Press("PopupButton" + Player.FocusedObject.allowedActions.IndexOf(ActorActions.Use));
+        EnterRoom2();
+        Act("DataCube", ActorActions.Use);
         RunUntil(() => DataLogGUI.ii.state == DataLogGUI.States.open);
         Assert.Equal("The cube", Text("DatalogTitle"));
         Host.RunSeconds(2);
@@ -160,11 +157,8 @@ public class PhabletTests : SceneTest
     [Fact]
     public void TheChestsObjectEventUpdatesTheQuestOnOpen()
     {
-        Player.transform.position = new Vector3(30, -3);
-        RoomManager.ii.LoadRoom(Get<Room>("Room2"));
-        Host.RunSeconds(2);
-        Commands.Click("Chest", 0);
-        Commands.Press("PopupButton" + Player.FocusedObject.allowedActions.IndexOf(ActorActions.Open));
+        EnterRoom2();
+        Act("Chest", ActorActions.Open);
         RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
         Assert.Equal(OpenableStates.Open, Get<Openable>("Chest").State);
         Assert.Equal("yes", (string)QuestManager.ii.GetQuest("OpenTheChest").Properties["chestOpened"]);

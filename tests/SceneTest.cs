@@ -39,6 +39,25 @@ public abstract class SceneTest : IDisposable
 
     protected static VELRALIX_Player Player { get { return VELRALIX_Player.ii; } }
 
+    protected static void PressVerb(ActorActions action)
+    {
+        Commands.Press("PopupButton" + Player.FocusedObject.allowedActions.IndexOf(action));
+    }
+
+    /// <summary>Clicks the object and presses the popup button of the verb.</summary>
+    protected static void Act(string target, ActorActions action)
+    {
+        Commands.Click(target, 0);
+        PressVerb(action);
+    }
+
+    protected static void EnterRoom2()
+    {
+        Player.transform.position = new Vector3(30, -3);
+        RoomManager.ii.LoadRoom(Get<Room>("Room2"));
+        Host.RunSeconds(2);
+    }
+
     /// <summary>Runs frames until the condition holds, clicking to skip speech on the way.</summary>
     protected static void RunUntil(Func<bool> condition, float seconds = 30, bool skipSpeech = true)
     {

@@ -8,18 +8,6 @@ using Xunit;
 /// </summary>
 public class VerbTests : SceneTest
 {
-    static void PressVerb(ActorActions action)
-    {
-        int index = Player.FocusedObject.allowedActions.IndexOf(action);
-        Commands.Press("PopupButton" + index);
-    }
-
-    static void Act(string target, ActorActions action)
-    {
-        Commands.Click(target, 0);
-        PressVerb(action);
-    }
-
     [Fact]
     public void ClickOpensThePopupWithOneButtonPerActionAndExamineSaysTheTextsInOrder()
     {
