@@ -49,8 +49,8 @@ namespace VELRALIX
 		}
 
 		/// <summary>
-		/// Hands over the log that dataLogID names, then polls every 0.1 seconds until the reader is closed, so the
-		/// action only ends when reading ends.
+		/// Hands over the log that dataLogID names, then polls every 0.1 seconds until the reader
+		/// is closed, so the action only ends when reading ends.
 		/// </summary>
 		public override IEnumerator ExecuteAction ()
 		{
