@@ -149,6 +149,18 @@ public class VerbTests : SceneTest
     }
 
     [Fact]
+    public void AFloorClickDuringAnInlineWaitLeavesThePlayerAndTheLineEnds()
+    {
+        var start = Player.transform.position;
+        Commands.Call("Player", "VELRALIX_Player.Say", "<Wait(2)>Hi.");
+        Commands.ClickAt(new Vector2(-3, -3), 0);
+        Host.RunSeconds(0.5f);
+        Assert.Equal(start, Player.transform.position);
+        Assert.Equal("Hi.", NextLine(Player));
+        RunUntil(() => !VELRALIX_GameState.ii.BUSY, 5);
+    }
+
+    [Fact]
     public void RightClickRunsTheRightClickAction()
     {
         Commands.Click("Poster", 1);

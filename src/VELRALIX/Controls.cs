@@ -13,7 +13,8 @@ public class Controls : MonoBehaviour {
 
 	/// <summary>
 	/// A left click while someone talks only skips speech. The mouse focuses, opens the popup,
-	/// combines or walks; the keyboard walks and acts on the object overhead.
+	/// combines or walks; the keyboard walks and acts on the object overhead. Neither does while
+	/// speech keeps the game BUSY.
 	/// </summary>
 	void Update()
 	{
@@ -22,6 +23,7 @@ public class Controls : MonoBehaviour {
 			Actor.SkipNextText(true);
 			return;
 		}
+		bool busy = VELRALIX_GameState.ii.BUSY;
 		if(inputType != InputType.Keyboard)
 		{
 			Vector2 mouse = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -32,7 +34,7 @@ public class Controls : MonoBehaviour {
 			else
 				VELRALIX_HotSpotsGUI.ii.ClearText();
 
-			if(Input.GetMouseButtonDown(0))
+			if(Input.GetMouseButtonDown(0) && !busy)
 			{
 				if(obj == null)
 				{
@@ -49,7 +51,7 @@ public class Controls : MonoBehaviour {
 					ActionsPopup.ii.Show();
 				}
 			}
-			if(Input.GetMouseButtonDown(1) && obj != null)
+			if(Input.GetMouseButtonDown(1) && obj != null && !busy)
 			{
 				VELRALIX_Player.ii.FocusedObject = obj;
 				RunAction(RightClickAction);
@@ -57,12 +59,13 @@ public class Controls : MonoBehaviour {
 		}
 		if(inputType != InputType.Mouse)
 		{
-			float axis = Input.GetAxis("Horizontal");
+			float axis = busy ? 0 : Input.GetAxis("Horizontal");
 			if((axis > 0 && !VELRALIX_Player.ii.FACINGRIGHT) || (axis < 0 && VELRALIX_Player.ii.FACINGRIGHT))
 				VELRALIX_PlayerMovement.ii.Flip();
 			VELRALIX_PlayerMovement.ii.SetMovement(axis);
 
 			VELRALIX_HotSpotsGUI keys = VELRALIX_HotSpotsGUI.ii;
+			if(busy) return;
 			if(Input.GetKeyDown(keys.LookKey)) RunAction(ActorActions.Examine);
 			if(Input.GetKeyDown(keys.TakeKey)) RunAction(ActorActions.Take);
 			if(Input.GetKeyDown(keys.OpenKey)) RunAction(ActorActions.Open);
