@@ -24,6 +24,7 @@ public static class Commands
             case "key": Host.PressKey(args[0]); Host.Frame(); break;
             case "press": Press(args[0]); break;
             case "call": Call(args[0], args[1], args.Skip(2).ToArray()); break;
+            case "set": Set(args[0], args[1], args[2]); break;
             case "show": foreach (var l in Show()) Console.WriteLine(l); break;
             default: throw new ArgumentException("unknown command " + parts[0]);
         }
@@ -61,11 +62,22 @@ public static class Commands
         Host.Frame();
     }
 
+    static MonoBehaviour Component(string name, string typeAndMember)
+    {
+        var type = typeAndMember.Substring(0, typeAndMember.LastIndexOf('.'));
+        return Find(name).GetComponents<MonoBehaviour>().First(c => c.GetType().Name == type);
+    }
+
+    static object Convert(string value, Type type)
+    {
+        return type.IsEnum ? Enum.Parse(type, value) : System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+    }
+
     /// <summary>Calls a component's method as an inspector button or a scene event does.</summary>
     public static object Call(string name, string typeAndMethod, params string[] args)
     {
         var dot = typeAndMethod.LastIndexOf('.');
-        var component = Find(name).GetComponents<MonoBehaviour>().First(c => c.GetType().Name == typeAndMethod.Substring(0, dot));
+        var component = Component(name, typeAndMethod);
         var methods = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(m => m.Name == typeAndMethod.Substring(dot + 1) && m.GetParameters().Length == args.Length)
             .OrderBy(m => m.GetParameters().Count(p => p.ParameterType == typeof(string)));
@@ -75,11 +87,9 @@ public static class Commands
             var values = new object[args.Length];
             try
             {
-                for (int i = 0; i < args.Length; i++)
-                    values[i] = ps[i].ParameterType.IsEnum ? Enum.Parse(ps[i].ParameterType, args[i])
-                        : Convert.ChangeType(args[i], ps[i].ParameterType, CultureInfo.InvariantCulture);
+                for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
             }
-            catch (FormatException) { continue; }
+            catch (SystemException) { continue; }
             var result = method.Invoke(component, values);
             if (result is IEnumerator routine) component.StartCoroutine(routine);
             Host.Frame();
@@ -88,9 +98,27 @@ public static class Commands
         throw new ArgumentException("no method " + typeAndMethod + " takes these arguments");
     }
 
+    /// <summary>Sets a component's field as the inspector does.</summary>
+    public static void Set(string name, string typeAndField, string value)
+    {
+        var component = Component(name, typeAndField);
+        var field = component.GetType().GetField(typeAndField.Substring(typeAndField.LastIndexOf('.') + 1));
+        field.SetValue(component, Convert(value, field.FieldType));
+        Host.Frame();
+    }
+
     public static string[] Show()
     {
-        return UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != "")
+        return UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled && t.text != "" && OnScreen(t))
             .Select(t => t.name + ": " + t.text).ToArray();
+    }
+
+    /// <summary>Drawn only when the nearest Canvas above is enabled and no CanvasGroup above is at alpha 0.</summary>
+    static bool OnScreen(Text text)
+    {
+        for (var t = text.transform; t != null; t = t.parent)
+            if (t.GetComponent<CanvasGroup>() != null && t.GetComponent<CanvasGroup>().alpha == 0) return false;
+        var canvas = text.GetComponentInParent<Canvas>();
+        return canvas == null || canvas.enabled;
     }
 }
