@@ -229,7 +229,7 @@ public static class DemoScene
         doorIO.gameObject.AddComponent<Lockable>();
 
         var keyIO = Interactive("Key", room1.transform, 2, -3, 0.5f, 0.5f, Vector2.zero);
-        keyIO.gameObject.AddComponent<Examinable>().examineText = new[] { "A small key." };
+        keyIO.gameObject.AddComponent<Examinable>().examineText = new[] { "A small key.\nIt might fit the door." };
         var key = keyIO.gameObject.AddComponent<VELRALIX_Item>();
         key.inventorySprite = Blank("KeySprite");
         key.destroyAfterCombine = true;
@@ -269,6 +269,7 @@ public static class DemoScene
         var backDoor = Door("BackDoor", room2, -7);
         door.targetExit = backDoor;
         backDoor.targetExit = door;
+        backDoor.onEntryEvents.Add(new MoveToTransform { _transform = Obj("EntrySpot", room2.transform, -5.5f, -3).transform });
 
         // ---- popup and hotspots ----
         var popupGO = Obj("ActionsPopup", ui.transform);
@@ -293,7 +294,7 @@ public static class DemoScene
         Obj("Console").AddComponent<VELRALIXDebugConsole>();
 
         BuildPhablet(managers, ui, cutsceneCamera, room2);
-        BuildEvents(defaults, room2, npc, player);
+        BuildEvents(defaults, room2, npc, player, door);
         BuildDate(defaults, ui, room2, player);
     }
 
@@ -340,6 +341,7 @@ public static class DemoScene
             button.gameObject.AddComponent<PhabletButtonEvents>().HighlightMargin = 10;
             var panel = Obj(tab + "Panel", phabletGO.transform);
             categories[tab] = new PhabletGUI.PhabletCategory { mainMenuButton = button, canvasGroup = panel.AddComponent<CanvasGroup>() };
+            if (tab != "LoginScreen") categories[tab].canvasGroup.alpha = 0;
         }
         gui.LoginScreen = categories["LoginScreen"];
         gui.Quests = categories["Quests"];
@@ -387,16 +389,21 @@ public static class DemoScene
         dataCube.tint = new Color32(255, 255, 255, 255);
 
         var chest = Interactive("Chest", room2.transform, 3, -2, 1, 1, new Vector2(0, -1));
-        chest.gameObject.AddComponent<Openable>();
+        var chestOpenable = chest.gameObject.AddComponent<Openable>();
+        chestOpenable.OnOpenEvents.Add(new PlayerSay { message = "Nothing inside." });
+        chestOpenable.OnCloseEvents.Add(new PlayerSay { message = "Shut again." });
         var objectEvent = chest.gameObject.AddComponent<ObjectEvent>();
         var update = Event<QuestUpdate>(ActorActions.Open);
         update.quest = "OpenTheChest";
         update.property = "chestOpened";
         update.value = "yes";
         objectEvent.gameEvents.Add(update);
+        var end = Event<QuestEnd>(ActorActions.Open);
+        end.quest = "OpenTheChest";
+        objectEvent.gameEvents.Add(end);
     }
 
-    static void BuildEvents(VELRALIX_Defaults defaults, Room room2, Actor npc, Actor player)
+    static void BuildEvents(VELRALIX_Defaults defaults, Room room2, Actor npc, Actor player, Exit door)
     {
         var cinematic = MakeRoom("CinematicRoom", 60, RoomType.Cinematic);
         var cinematicAction = cinematic.gameObject.AddComponent<CinematicRoom>();
@@ -405,6 +412,7 @@ public static class DemoScene
         prop.SetActive(false);
         cinematicAction.onLoadEvents.Add(new Wait { time = 0.2f });
         cinematicAction.onLoadEvents.Add(new GameObjectVisibility { gameObject = prop, enable = true });
+        cinematic.roomEvents.Add(new MoveToRoom { targetExit = door, fadeTime = 5 });
 
         var crate = Interactive("Crate", room2.transform, -3, -2, 1, 1, new Vector2(0, -1));
         var crateRenderer = crate.gameObject.AddComponent<SpriteRenderer>();
@@ -433,6 +441,18 @@ public static class DemoScene
         scene.Actions.Add(new VELRALIX.Cutscenes.Actions.Say { actor = player, speech = "Up close.", CloseUP = true });
         radioUse.afterActionEvents.Add(scene);
         radioUse.afterActionEvents.Add(new ActorSay { actor = player, message = "<Wait(0.2)>Done." });
+
+        var lockerIO = Interactive("Locker", room2.transform, 1.5f, -1.5f, 0.8f, 1.5f, new Vector2(0, -1.5f));
+        lockerIO.gameObject.AddComponent<Examinable>().examineText = new[] { "A tall metal locker." };
+        var locker = lockerIO.gameObject.AddComponent<VELRALIX_OpenableContainer>();
+        locker.closedText = "The locker is shut.";
+        locker.AutoExamineItems = true;
+        foreach (var name in new[] { "Wrench", "Fuse" })
+        {
+            var item = Obj(name, lockerIO.transform);
+            item.AddComponent<InteractiveObject>();
+            locker.Items.Add(item.AddComponent<VELRALIX_Item>());
+        }
 
         var jukeBox = Obj("JukeBox").AddComponent<JukeBox>();
         jukeBox.audioSource = jukeBox.gameObject.AddComponent<AudioSource>();

@@ -238,6 +238,32 @@ public class EventTests : SceneTest
     }
 
     [Fact]
+    public void TheEntryOpenCloseObjectAndRoomListsRunTheirEvents()
+    {
+        Get<Openable>("Door").State = OpenableStates.Open;
+        Host.Frame();
+        Act("Door", ActorActions.Exit);
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Assert.True(Vector2.Distance(Player.transform.position, Get<Transform>("EntrySpot").position) < 0.5f);
+
+        Act("Chest", ActorActions.Open);
+        Assert.Equal("Nothing inside.", NextLine(Player));
+        Assert.Equal("Completed", QuestManager.ii.GetQuest("OpenTheChest").State);
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Act("Chest", ActorActions.Open);
+        Assert.Equal("Shut again.", NextLine(Player));
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+
+        Commands.Call("CinematicRoom", "Room.Load");
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Commands.Call("CinematicRoom", "Room.Execute");
+        var room1 = Get<Room>("Room1");
+        RunUntil(() => RoomManager.ii.activeRoom == room1 && !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Assert.Same(room1, Player.CurrentRoom);
+        Assert.Equal(Get<InteractiveObject>("Door").SweetSpot, (Vector2)Player.transform.position);
+    }
+
+    [Fact]
     public void TheJukeBoxWrapsToTheFirstClip()
     {
         var jukeBox = Get<JukeBox>("JukeBox");

@@ -111,6 +111,7 @@ public class PhabletTests : SceneTest
     {
         var gui = PhabletGUI.ii;
         Assert.Equal(1, gui.LoginScreen.canvasGroup.alpha);
+        Assert.Equal(0, gui.Quests.canvasGroup.alpha);
         Commands.Call("Console", "VELRALIXDebugConsole.TogglePhablet");
         Host.RunSeconds(1);
         Assert.Equal(PhabletGUI.States.open, gui.state);

@@ -84,6 +84,30 @@ public class VerbTests : SceneTest
     }
 
     [Fact]
+    public void TheLockerSaysItsClosedTextListsItsItemsGivesTheFirstAndALockedOneWaitsForUnlock()
+    {
+        EnterRoom2();
+        var locker = Get<VELRALIX_OpenableContainer>("Locker");
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.Examine");
+        Assert.Equal("The locker is shut.", NextLine(Player));
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.OpenClose");
+        RunUntil(() => locker.state == VELRALIX_Openable.DoorStates.Open, 5);
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.Examine");
+        Assert.Equal("Inside there is Wrench and Fuse.", NextLine(Player));
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.TakeItem");
+        Assert.Equal(new[] { "Fuse" }, locker.Items.Select(i => i.name));
+
+        locker.state = VELRALIX_Openable.DoorStates.Locked;
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.OpenClose");
+        Assert.Equal("It's locked.", NextLine(Player));
+        Assert.Equal(VELRALIX_Openable.DoorStates.Locked, locker.state);
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.Unlock");
+        Assert.Equal("Unlocked!", NextLine(Player));
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.OpenClose");
+        RunUntil(() => locker.state == VELRALIX_Openable.DoorStates.Open, 5);
+    }
+
+    [Fact]
     public void ExitTakesThePlayerToTheSecondRoom()
     {
         Get<Openable>("Door").State = OpenableStates.Open;
