@@ -117,7 +117,10 @@ public static class Commands
     static bool OnScreen(Text text)
     {
         for (var t = text.transform; t != null; t = t.parent)
-            if (t.GetComponent<CanvasGroup>() != null && t.GetComponent<CanvasGroup>().alpha == 0) return false;
+        {
+            var group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha == 0) return false;
+        }
         var canvas = text.GetComponentInParent<Canvas>();
         return canvas == null || canvas.enabled;
     }

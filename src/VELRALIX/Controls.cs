@@ -64,8 +64,8 @@ public class Controls : MonoBehaviour {
 				VELRALIX_PlayerMovement.ii.Flip();
 			VELRALIX_PlayerMovement.ii.SetMovement(axis);
 
-			VELRALIX_HotSpotsGUI keys = VELRALIX_HotSpotsGUI.ii;
 			if(busy) return;
+			VELRALIX_HotSpotsGUI keys = VELRALIX_HotSpotsGUI.ii;
 			if(Input.GetKeyDown(keys.LookKey)) RunAction(ActorActions.Examine);
 			if(Input.GetKeyDown(keys.TakeKey)) RunAction(ActorActions.Take);
 			if(Input.GetKeyDown(keys.OpenKey)) RunAction(ActorActions.Open);
