@@ -139,6 +139,7 @@ public static class DemoScene
         defaults.ContainerDefaults = new[] { "It's empty." };
         defaults.UsableDefaults = new[] { "Let's use it." };
         defaults.UnusableDefaults = new[] { "I can't use the %FSEL% with the %FOBJ%." };
+        defaults.ActorEmotionAnimatorID[ActorEmotions.normal] = 0;
         defaults.ActorEmotionAnimatorID[ActorEmotions.happy] = 1;
         defaults.ActorEmotionAnimatorID[ActorEmotions.sad] = 2;
         defaults.ActorEmotionAnimatorID[ActorEmotions.angry] = 3;

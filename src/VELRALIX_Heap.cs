@@ -34,6 +34,13 @@ public class VELRALIX_Heap<T> where T : IComparable<T> {
         return firstItem;
     }
 
+    /// <summary>
+    /// Moves an item up after its cost went down.
+    /// </summary>
+    public void UpdateItem(T item) {
+        SortUp(item);
+    }
+
     public bool Contains(T item) {
         return indices.ContainsKey(item);
     }

@@ -58,6 +58,8 @@ public class EventTests : SceneTest
         RunUntil(() => Player.speechTextUI.text != "", 5, false);
         Assert.Equal(1, head.GetInteger("Emotion"));
         NextLine(Player);
+        RunUntil(() => !Player.TALKING, 5, false);
+        Assert.Equal(0, head.GetInteger("Emotion"));
         Player.Say("Oh no [sad]");
         Assert.Equal("Oh no", NextLine(Player));
         Host.RunSeconds(0.5f);

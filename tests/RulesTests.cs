@@ -34,6 +34,22 @@ public class RulesTests : SceneTest
     }
 
     [Fact]
+    public void FindPathTakesTheShortestWayRoundANodeMadeUnwalkable()
+    {
+        var grid = WalkableArea.ii.grid;
+        grid.GetNodeFromWorldPoint(new Vector2(-3.25f, -3.25f)).walkable = false;
+        var start = new Vector2(-5.75f, -3.75f);
+        WalkableArea.ii.FindPath(start, new Vector2(-2.75f, -3.25f));
+        float length = 0;
+        foreach (var node in grid.path)
+        {
+            length += Vector2.Distance(start, node.worldPosition);
+            start = node.worldPosition;
+        }
+        Assert.Equal(5 * 0.5f + Mathf.Sqrt(0.5f), length, 3);
+    }
+
+    [Fact]
     public void FormatMessageReplacesTheFocusedAndSelectedObjectsVariables()
     {
         Assert.Equal("%FOBJ% stays", Utilities.FormatMessage("%FOBJ% stays", null));

@@ -22,6 +22,14 @@ public class VerbTests : SceneTest
         Assert.False(CutsceneCamera.ii.cam.enabled);
         Act("Poster", ActorActions.Examine);
         Assert.Equal("It's still a poster.", NextLine(Player));
+
+        var examinable = Get<Examinable>("Poster");
+        examinable.examineBehaviour = Examinable.examineType.RandomText;
+        examinable.useRandomDefaultsTexts = false;
+        examinable.RandomText = new[] { "Torn at one corner." };
+        RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
+        Act("Poster", ActorActions.Examine);
+        Assert.Equal("Torn at one corner.", NextLine(Player));
     }
 
     [Fact]
@@ -54,6 +62,11 @@ public class VerbTests : SceneTest
         Assert.DoesNotContain(ActorActions.Take, key.GetComponent<InteractiveObject>().allowedActions);
 
         for (int i = 1; i < 4; i++) Inventory.ii.slots[i].item = Get<VELRALIX_Item>("Key");
+        var slot1 = Inventory.ii.slots[1].slotGameObject.transform;
+        Commands.Press("Slot1Button");
+        Assert.Equal(new Vector3(100, 40), slot1.localPosition);
+        Commands.Press("Slot1Button");
+        Assert.Equal(new Vector3(100, 0), slot1.localPosition);
         Act("Coin", ActorActions.Take);
         Assert.Equal("TAKE ANIMATION GOES HERE", NextLine(Player));
         Assert.Equal("I can't carry any more objects!", NextLine(Player));
@@ -136,6 +149,8 @@ public class VerbTests : SceneTest
     [Fact]
     public void AFloorClickWalksAroundTheTable()
     {
+        Player.bodyAnimator = Player.bodySpriteRenderer.gameObject.AddComponent<Animator>();
+        Player.actorMirrors.Add(null);
         var table = Get<BoxCollider2D>("Table").bounds;
         Commands.ClickAt(new Vector2(1, -3), 0);
         bool enteredTable = false;
@@ -151,6 +166,19 @@ public class VerbTests : SceneTest
         Commands.ClickAt(new Vector2(-5, -3), 0);
         Host.Frame();
         Assert.False(Player.FACINGRIGHT);
+    }
+
+    [Fact]
+    public void ANewWalkDuringSpeechStopsOnlyTheWalk()
+    {
+        Player.Say("Walking and talking at once.");
+        CutsceneController.ii.StartCoroutine(Player.MoveTo(new Vector2(-2, -3), 0.5f));
+        Host.RunSeconds(0.3f);
+        Assert.True(Player.TALKING && Player.WALKING);
+        CutsceneController.ii.StartCoroutine(Player.MoveTo(new Vector2(-7, -3), 0.5f));
+        RunUntil(() => !Player.TALKING && !Player.WALKING);
+        Assert.True(Vector2.Distance(Player.transform.position, new Vector2(-7, -3)) < 0.5f);
+        Assert.False(VELRALIX_GameState.ii.BUSY || VELRALIX_GameState.ii.SOMEONETALKING);
     }
 
     [Fact]

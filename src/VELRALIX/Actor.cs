@@ -58,6 +58,7 @@ namespace VELRALIX {
                 _talking = value; SyncWithAnimator(); }
         }
         private bool _walking;
+        private Coroutine walking;
         [Show]
         [Category("ActorState")]
         public bool WALKING {
@@ -320,13 +321,13 @@ namespace VELRALIX {
             } else {
                 WalkableArea.ii.FindPath (this.transform.position, new Vector2 (coordinates.x,coordinates.y));
                 if (WALKING) {
-                    // A new walk while already walking stops every coroutine on this actor, speech
-                    // included, before starting the new path.
-                    StopAllCoroutines ();
+                    // A new walk while already walking stops the walk in progress, and only that,
+                    // before starting the new path; speech goes on.
+                    StopCoroutine (walking);
                 }
                 LOCKED = true;
                 WALKING = true;
-                yield return StartCoroutine (MoveAlongPath (this.transform.position, speed));
+                yield return walking = StartCoroutine (MoveAlongPath (this.transform.position, speed));
             }
             yield return new WaitForSeconds (0.1f);
         }
@@ -433,11 +434,13 @@ namespace VELRALIX {
             FACINGRIGHT = !FACINGRIGHT;
             Vector3 newScale = transform.localScale;
             // Mirrors the actor horizontally and gives the main speech text the same scale. This
-            // needs mainCamSpeechTextUI and CloseUpCamera to be set.
+            // needs mainCamSpeechTextUI to be set; a close-up camera, when there is one, flips too.
             newScale.x *= -1;
             this.transform.localScale = newScale;
             mainCamSpeechTextUI.transform.localScale = newScale;
-            CloseUpCamera.Flip(FACINGRIGHT);
+            if (CloseUpCamera != null) {
+                CloseUpCamera.Flip(FACINGRIGHT);
+            }
         }
 
         //ANIMATION FUNCTIONS
@@ -450,7 +453,10 @@ namespace VELRALIX {
                 bodyAnimator.SetBool(animatorWalkingParameter, WALKING);
                 foreach (var mirror in actorMirrors)
                 {
-                    mirror.bodyAnimator.SetBool(animatorWalkingParameter, WALKING);
+                    if (mirror != null)
+                    {
+                        mirror.bodyAnimator.SetBool(animatorWalkingParameter, WALKING);
+                    }
                 }
             }
         }
@@ -458,7 +464,8 @@ namespace VELRALIX {
         [Show]
         public void SetEmotion(ActorEmotions emotion) {
             //In the VELRALIX_Defaults, create a new ActorEmotionAnimatorID entry with the ID from the animator state machine
-            if (emotion == ActorEmotions.normal) {
+            // Normal only resets a face that shows another emotion.
+            if (emotion == ActorEmotions.normal && actorEmotion == ActorEmotions.normal) {
                 return;
             }
             if (!headAnimator) {
@@ -470,8 +477,11 @@ namespace VELRALIX {
                 headAnimator.SetInteger("Emotion", Utilities.GetActorEmotionAnimatorID(emotion));
                 foreach (var mirror in actorMirrors)
                 {
-                    mirror.headAnimator.SetTrigger("ChangeState");
-                    mirror.headAnimator.SetInteger("Emotion", Utilities.GetActorEmotionAnimatorID(emotion));
+                    if (mirror != null)
+                    {
+                        mirror.headAnimator.SetTrigger("ChangeState");
+                        mirror.headAnimator.SetInteger("Emotion", Utilities.GetActorEmotionAnimatorID(emotion));
+                    }
                 }
                 return;
             }

@@ -70,8 +70,7 @@ namespace VELRALIX
                     _speech = ExamineLinearThenRandom();
                     countExaminations();
                     break;
-                // Random mode never advances the counter and always uses the shared defaults, not
-                // RandomText.
+                // Random mode never advances the counter.
                 case examineType.RandomText:
                     _speech = ExamineRandom();
                     break;
@@ -89,13 +88,17 @@ namespace VELRALIX
                 message = examineText[examineCount];
                 return message;
             }
-            // An empty examineText falls back to the default random texts.
+            // An empty examineText falls back to the random texts.
             return ExamineRandom();
         }
 
+        /// <summary>
+        /// The shared default texts, or the own RandomText when useRandomDefaultsTexts is off and
+        /// the list has entries.
+        /// </summary>
         public string ExamineRandom()
         {
-            string message = VELRALIX_Defaults.ii.GetExamineDefaults();
+            string message = useRandomDefaultsTexts || RandomText.Length == 0 ? VELRALIX_Defaults.ii.GetExamineDefaults() : RandomText[UnityEngine.Random.Range(0, RandomText.Length)];
             return message;
         }
 
@@ -103,8 +106,8 @@ namespace VELRALIX
         {
             if (examineBehaviour == examineType.LinearThenRandomText)
             {
-                // Once the linear texts are used up, every later examination gives a default
-                // random text.
+                // Once the linear texts are used up, every later examination gives a random
+                // text.
                 if (examineCount < examineText.Length)
                 {
                     return ExamineLinear();

@@ -28,9 +28,10 @@ namespace VELRALIX {
             ActionID = ActorActions.Exit;
         }
         public override IEnumerator ExecuteAction() {
-            // Only logs; a missing target still fails at the OnEntry call below.
+            // A missing target only logs and ends the action before the fade.
             if(targetExit == null) {
                 Debug.LogError("No target Exit Defined");
+                yield break;
             }
 
             interactiveObject.PostEvent(ActorActions.Exit);

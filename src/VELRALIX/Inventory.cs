@@ -48,13 +48,13 @@ namespace VELRALIX{
 					
 				} else {
 					// Raising the slot to y = 40 is what shows it as open. ClosePopUp puts it back
-					// at zero.
+					// at y = 0; x stays.
 					slotGameObject.transform.localPosition = new Vector2(slotGameObject.transform.localPosition.x, 40f);
 					isPopupOpen = true;
 				}
 			}
 			public void ClosePopUp(){
-				slotGameObject.transform.localPosition = Vector2.zero;
+				slotGameObject.transform.localPosition = new Vector2(slotGameObject.transform.localPosition.x, 0f);
 				isPopupOpen = false;
 			}
 			public bool isEmpty(){

@@ -85,6 +85,9 @@ namespace VELRALIX{
 
                         if (!openSet.Contains(neighbour)){
                             openSet.Add(neighbour);
+                        } else {
+                            // Its cost went down, so it moves up the heap.
+                            openSet.UpdateItem(neighbour);
                         }
 
                     }

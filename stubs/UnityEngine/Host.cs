@@ -237,12 +237,14 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (var co in coroutines.Where(c => c.owner == (object)owner).ToList())
-            {
-                co.done = true;
-                co.stopped = true;
-                coroutines.Remove(co);
-            }
+            foreach (var co in coroutines.Where(c => c.owner == (object)owner).ToList()) StopCoroutine(co);
+        }
+
+        internal static void StopCoroutine(Coroutine co)
+        {
+            co.done = true;
+            co.stopped = true;
+            coroutines.Remove(co);
         }
 
         static void Resume(Coroutine co)

@@ -223,6 +223,7 @@ namespace UnityEngine
             var method = Host.FindMethod(GetType(), methodName);
             return StartCoroutine((IEnumerator)method.Invoke(this, null));
         }
+        public void StopCoroutine(Coroutine routine) { Host.StopCoroutine(routine); }
         public void StopAllCoroutines() { Host.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
