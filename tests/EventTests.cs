@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using VELRALIX;
@@ -30,19 +31,34 @@ public class EventTests : SceneTest
     public void InlineCommandsRunBeforeTheirBubbleAndAWrongCountStopsTheRest()
     {
         var cam = CutsceneCamera.ii.cam;
-        Player.Say("<FadeOut(50)>Dark.\n<FadeIn(50)><Zoom(0.5,0.05)>Zoomed.\n<ClosingOn(Poster,0.5)>Close.");
-        Assert.Equal("Dark.", NextLine(Player));
-        Assert.True(VELRALIX_CameraEffects.ii.FadedOut);
-        Assert.Equal("Zoomed.", NextLine(Player));
-        Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
-        Assert.True(cam.orthographicSize < Camera.main.orthographicSize);
-        Assert.Equal("Close.", NextLine(Player));
+        cam.transform.position = new Vector3(0, 0, -10);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Player.Say("<FadeOut(50)>Dark.\n<FadeIn(50)><Zoom(0.5,0.05)>Zoomed.\n<ClosingOn(Poster,0.5)>Close.");
+            Assert.Equal("Dark.", NextLine(Player));
+            Assert.True(VELRALIX_CameraEffects.ii.FadedOut);
+            Assert.Equal("Zoomed.", NextLine(Player));
+            Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
+            Assert.True(cam.orthographicSize < Camera.main.orthographicSize);
+            Assert.Equal("Close.", NextLine(Player));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal(1.25f, cam.orthographicSize, 3);
-        Assert.Equal(Get<Transform>("Poster").position, cam.transform.position);
+        Assert.Equal(Get<Transform>("Poster").position + new Vector3(0, 0, -10), cam.transform.position);
 
-        Player.Say("<Default()><PanTo(Npc,5)>Panned.");
+        Player.Say("<Default()><PanTo(Npc,fast)>Panned.");
         Assert.Equal("Panned.", NextLine(Player));
         Assert.Equal((Vector2)Get<Transform>("Npc").position, (Vector2)cam.transform.position, new Vector2Comparer());
+
+        Player.Say("<PanCloseOn(Poster,fast,1)>Close again.");
+        Assert.Equal("Close again.", NextLine(Player));
+        Assert.Equal((Vector2)Get<Transform>("Poster").position, (Vector2)cam.transform.position, new Vector2Comparer());
+        Assert.Equal(1.75f, cam.orthographicSize, 2);
 
         Player.Say("<FadeOut(1,2)><FadeIn(50)>Still dark.");
         Assert.Equal("Still dark.", NextLine(Player));
@@ -170,14 +186,19 @@ public class EventTests : SceneTest
         RunUntil(() => cutscene.HasRunOnce());
         Assert.All(actions, a => Assert.False(a.ended));
 
+        var delete = typeof(CutsceneAction_CombinedCutscene).GetMethod("DeleteAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        delete.Invoke(combined, new object[] { combined.combinedActions[1], 1 });
+        Assert.Null(combined.combinedActions[1]);
         var field = typeof(CutsceneAction_CombinedCutscene).GetField("ActionToAdd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
         field.SetValue(combined, List.DebugLog);
         combined.combinedActions.Add(null);
         combined.AddAction(null, 2);
-        Assert.IsType<CutsceneAction_DebugLog>(combined.combinedActions[2]);
-        typeof(CutsceneAction_CombinedCutscene).GetMethod("DeleteAction", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .Invoke(combined, new object[] { combined.combinedActions[2], 2 });
+        var added = combined.combinedActions[2];
+        Assert.IsType<CutsceneAction_DebugLog>(added);
+        Assert.Same(combined.transform, added.transform.parent);
+        delete.Invoke(combined, new object[] { added, 2 });
         Assert.Null(combined.combinedActions[2]);
+        Assert.Equal(0, combined.transform.childCount);
     }
 
     [Fact]
@@ -186,10 +207,12 @@ public class EventTests : SceneTest
         EnterRoom2();
         var crate = Get<Transform>("Crate");
         var npc = Get<NPC>("Npc");
+        Camera.main.transform.position += new Vector3(0, 0, -10);
         Act("Lever", ActorActions.Use);
         RunUntil(() => GameObject.Find("CinematicProp") != null);
         Assert.Equal(Get<Transform>("CinematicRoom").position, Camera.main.transform.position);
-        RunUntil(() => Camera.main.transform.position == Get<Transform>("Room2").position);
+        RunUntil(() => (Vector2)Camera.main.transform.position == (Vector2)Get<Transform>("Room2").position);
+        Assert.Equal(-10, Camera.main.transform.position.z);
         RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
         Assert.False(crate.GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(Get<Transform>("CrateSpot").position, crate.position);
@@ -206,35 +229,77 @@ public class EventTests : SceneTest
         var poster = Get<InteractiveObject>("Poster");
         var move = new CameraMove { to = poster, Speed = 2, PingPong = true };
         var wait = new Wait { time = 1 };
-        float start = Time.time;
-        Run(new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { move, wait } }.IExecute());
-        Assert.True(move.isDone && wait.isDone);
-        Assert.True(Time.time - start >= 1);
+        var inner = new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { move } };
+        var group = new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { inner, wait, new FadeOut { fadeTime = 50 } } };
+        for (int run = 0; run < 2; run++)
+        {
+            float start = Time.time;
+            Run(group.IExecute());
+            Assert.True(move.isDone && wait.isDone);
+            Assert.True(Time.time - start >= 1);
+        }
         Assert.Equal(Camera.main.transform.position, (Vector2)cam.transform.position, new Vector2Comparer());
+        Assert.True(VELRALIX_CameraEffects.ii.FadedOut);
+        Run(new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new FadeIn { fadeTime = 50 } } }.IExecute());
+        Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
 
         var shake = new CameraShake { shakeTime = 0.5f, shakeAmount = 1 };
-        var before = cam.transform.position;
+        var before = cam.transform.position + new Vector3(0, 0, -10);
         cam.transform.position = before;
         CutsceneController.ii.StartCoroutine(shake.IExecute());
         Host.RunSeconds(0.2f);
         Assert.NotEqual(before, cam.transform.position);
-        RunUntil(() => shake.isDone);
+        Assert.Equal(-10, cam.transform.position.z);
+        RunUntil(() => shake.isDone, 1);
         Assert.Equal(before, cam.transform.position);
+        var childCamera = new GameObject("ChildCamera").AddComponent<Camera>();
+        childCamera.transform.SetParent(Player.transform);
+        childCamera.transform.localPosition = new Vector3(0, 1, -10);
+        var home = childCamera.transform.position;
+        Run(new CameraShake { CameraToShake = childCamera, shakeTime = 0.2f }.IExecute());
+        Assert.Equal(home, childCamera.transform.position);
 
-        var closeOn = new CloseOn { Object = poster, zoomType = CloseOn.ZoomType.ZoomIn, waitTime = 0.1f };
+        var closeOn = new CloseOn { Object = poster, zoomType = CloseOn.ZoomType.ZoomIn, waitTime = 0.5f };
         Run(closeOn.IExecute());
+        float zoomStart = Time.time;
+        Run(closeOn.IExecute());
+        Assert.True(Time.time - zoomStart >= 0.5f);
         Assert.Equal(0.75f, cam.orthographicSize, 2);
-        Assert.Equal(poster.transform.position, cam.transform.position);
+        Assert.Equal(poster.transform.position + new Vector3(0, 0, -10), cam.transform.position);
+        Run(new CloseOn { Object = poster, zoomType = CloseOn.ZoomType.ZoomOut }.IExecute());
+        Assert.Equal(Camera.main.orthographicSize, cam.orthographicSize);
+        Assert.Equal(Camera.main.transform.position, cam.transform.position);
+        Run(new CameraMove { specifyCordinates = true, FromV2 = new Vector2(1, 1), ToV2 = new Vector2(3, 2) }.IExecute());
+        Assert.Equal(new Vector2(3, 2), (Vector2)cam.transform.position, new Vector2Comparer());
+
+        var npc = Get<NPC>("Npc");
+        Run(new ActorVisibility { actor = npc, hideHead = true }.IExecute());
+        Assert.Equal(Vector3.one, npc.transform.localScale);
+        var grow = new ActorVisibility { actor = npc, zoom = 2 };
+        Run(grow.IExecute());
+        Run(grow.IExecute());
+        Assert.Equal(new Vector3(2, 2, 2), npc.transform.localScale);
+        var playerStart = Player.transform.position;
+        var door = Get<InteractiveObject>("Door");
+        Run(new MoveToObject { actor = npc, Object = door, callerAction = Get<Examinable>("Poster") }.IExecute());
+        Assert.True(Vector2.Distance(npc.transform.position, door.SweetSpot) < 0.5f);
+        Assert.Equal(playerStart, Player.transform.position);
 
         var renderer = Get<SpriteRenderer>("Crate");
         Run(new SpriteRendererVisibility { spriteRenderer = renderer, enable = false }.IExecute());
         Assert.False(renderer.enabled);
         Run(new SpriteRendererVisibility { spriteRenderer = renderer, enable = true }.IExecute());
         Assert.True(renderer.enabled);
+        var spot = Get<Transform>("CrateSpot");
+        var moveCrate = new MoveGameObjectTo { gameObject = renderer.gameObject, endPosition = spot, movementSpeed = 5 };
+        Run(moveCrate.IExecute());
+        renderer.transform.position = new Vector3(0, -2);
+        Run(moveCrate.IExecute());
+        Assert.Equal(spot.position, renderer.transform.position);
         Run(new GameObjectVisibility { gameObject = renderer.gameObject, enable = false }.IExecute());
         Assert.False(renderer.gameObject.activeSelf);
 
-        Run(new MoveToRoom { targetExit = Get<Exit>("BarEntrance"), fadeTime = 10 }.IExecute());
+        Run(new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { new MoveToRoom { targetExit = Get<Exit>("BarEntrance"), fadeTime = 10 } } }.IExecute());
         Assert.Same(Get<Room>("BarRoom"), RoomManager.ii.activeRoom);
         Assert.Same(Get<Room>("BarRoom"), Player.CurrentRoom);
     }
@@ -284,12 +349,14 @@ public class EventTests : SceneTest
         setParam.parameter = "Done";
         setParam.state = true;
         var animate = new Animate { animator = animator, trigger = "On", completedCondition = "Done" };
-        var co = CutsceneController.ii.StartCoroutine(animate.IExecute());
+        var together = new SimultaneousEvents { simultaneousEvents = new List<GameEvent> { animate } };
+        CutsceneController.ii.StartCoroutine(together.IExecute());
         Host.RunSeconds(1);
         Assert.True(animator.GetBool("On"));
         Assert.DoesNotContain("Log: Animate done", logs);
         setParam.OnStateEnter(animator, new AnimatorStateInfo(), 0);
         RunUntil(() => logs.Contains("Log: Animate done"), 2);
+        RunUntil(() => together.isDone, 2);
         setParam.OnStateExit(animator, new AnimatorStateInfo(), 0);
         Assert.False(animator.GetBool("Done"));
     }

@@ -159,6 +159,10 @@ public class PhabletTests : SceneTest
     public void TheChestsObjectEventUpdatesTheQuestOnOpen()
     {
         EnterRoom2();
+        Get<InteractiveObject>("Locker").GenerateEvents = true;
+        Commands.Call("Locker", "VELRALIX_OpenableContainer.OpenClose");
+        RunUntil(() => Get<VELRALIX_OpenableContainer>("Locker").state == VELRALIX_Openable.DoorStates.Open, 5);
+        Assert.False(QuestManager.ii.GetQuest("OpenTheChest").Properties.ContainsKey("chestOpened"));
         Act("Chest", ActorActions.Open);
         RunUntil(() => !VELRALIX_GameState.ii.PERFORMING_ACTION);
         Assert.Equal(OpenableStates.Open, Get<Openable>("Chest").State);

@@ -6,12 +6,14 @@ namespace VELRALIX{
 	    Interactive, NonInteractive, Hidden
 	}
 	/// <summary>
-	/// Holds the one ActorActions value passed to the constructor.
+	/// Holds the action and the object it was done on, as passed to the constructor.
 	/// </summary>
 	public struct OnInteractiveObjectAction{
 		public ActorActions Action;
-		public OnInteractiveObjectAction(ActorActions _action){
+		public BaseObject Object;
+		public OnInteractiveObjectAction(ActorActions _action, BaseObject _object){
 			Action = _action;
+			Object = _object;
 		}
 	}
 }

@@ -12,7 +12,7 @@ namespace VELRALIX {
         /// </summary>
         public void PostEvent(ActorActions action) {
             if (GenerateEvents) {
-                Message.Post(new OnInteractiveObjectAction(action));
+                Message.Post(new OnInteractiveObjectAction(action, this));
             }
         }
     }

@@ -10,12 +10,10 @@ namespace VELRALIX
     {
         public CinematicRoom room;
 
-        Vector2 originalCameraTransform;
+        Vector3 originalCameraTransform;
 
         public override IEnumerator IExecute()
         {
-            // The camera position is stored as a Vector2, so restoring it later sets z to 0 rather
-            // than the camera's original depth.
             originalCameraTransform = Camera.main.transform.position;
             Camera.main.transform.position = room.transform.position;
             CutsceneCamera.ii.AlignWithMainCamera();

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace VELRALIX
 {
@@ -45,7 +46,7 @@ namespace VELRALIX
                     }
 
                     float fadeSpeed;
-                    bool hasSpeed = float.TryParse(splittedParameters[0], out fadeSpeed);
+                    bool hasSpeed = float.TryParse(splittedParameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fadeSpeed);
 
                     if (!hasSpeed)
                     {
@@ -66,7 +67,7 @@ namespace VELRALIX
                     }
 
                     float fadeSpeed;
-                    bool hasSpeed = float.TryParse(splittedParameters[0], out fadeSpeed);
+                    bool hasSpeed = float.TryParse(splittedParameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fadeSpeed);
                     if (!hasSpeed)
                     {
                         fadeSpeed = 5f;
@@ -85,7 +86,7 @@ namespace VELRALIX
                     }
 
                     float fadeSpeed;
-                    bool hasSpeed = float.TryParse(splittedParameters[0], out fadeSpeed);
+                    bool hasSpeed = float.TryParse(splittedParameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out fadeSpeed);
                     if (!hasSpeed)
                     {
                         fadeSpeed = 5f;
@@ -108,7 +109,7 @@ namespace VELRALIX
                     Wait waitEvent = new Wait();
 
                     float time = 0.0f;
-                    var parsed = float.TryParse(splittedParameters[0], out time);
+                    var parsed = float.TryParse(splittedParameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out time);
                     // A bad number only logs and moves on to the next command, unlike a wrong
                     // count, which aborts.
                     if (parsed)
@@ -139,14 +140,14 @@ namespace VELRALIX
                     bool hasSpeed = false;
                     bool hasTime = false;
 
-                    hasSpeed = float.TryParse(splittedParameters[0], out speed);
+                    hasSpeed = float.TryParse(splittedParameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
 
                     // With one argument hasTime stays false and the speed-only Zoom overload is
                     // used. With two arguments and an unparsable time, neither branch runs and
                     // nothing happens.
                     if (splittedParameters.Length == 2)
                     {
-                        hasTime = float.TryParse(splittedParameters[1], out time);
+                        hasTime = float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out time);
                     }
 
                     if (hasSpeed && hasTime)
@@ -173,8 +174,8 @@ namespace VELRALIX
 
                     float speed = 0.0f, time = 0.0f;
 
-                    bool hasSpeed = float.TryParse(splittedParameters[0], out speed);
-                    bool hasTime = float.TryParse(splittedParameters[1], out time);
+                    bool hasSpeed = float.TryParse(splittedParameters[0], NumberStyles.Float, CultureInfo.InvariantCulture, out speed);
+                    bool hasTime = float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out time);
 
                     if (hasSpeed && hasTime)
                     {
@@ -204,7 +205,7 @@ namespace VELRALIX
 
                     if (splittedParameters.Length == 2)
                     {
-                        bool hasMargin = float.TryParse(splittedParameters[1], out margin);
+                        bool hasMargin = float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out margin);
                     }
 
                     if (hasObject)
@@ -236,18 +237,17 @@ namespace VELRALIX
                         // e.g. half-height 1.5 and margin 0.5 give size 2.
                         c.orthographicSize = _osize + margin;
                         yield return new WaitForSeconds(0.001f);
-                        // The whole object position is assigned here, z included, unlike the pans,
-                        // which keep the camera's own z.
-                        c.transform.position = baseObject.transform.position;
+                        // Only x and y follow the object; the camera keeps its own z, as the pans do.
+                        c.transform.position = new Vector3(baseObject.transform.position.x, baseObject.transform.position.y, c.transform.position.z);
 
                     }
                 }
                 //-------PanCloseOn-------------------------------
                 else if (Method == "PanCloseOn")
                 {
-                    if (splittedParameters.Length != 2 && splittedParameters.Length != 1)
+                    if (splittedParameters.Length != 3 && splittedParameters.Length != 2 && splittedParameters.Length != 1)
                     {
-                        Debug.LogError("Incorrect Number of parameters for" + Method + " : Expecting 1 or 2, but it has " + splittedParameters.Length + " Aborting!");
+                        Debug.LogError("Incorrect Number of parameters for" + Method + " : Expecting 1 to 3, but it has " + splittedParameters.Length + " Aborting!");
                         yield break;
                     }
 
@@ -265,22 +265,16 @@ namespace VELRALIX
                     float speed;
                     bool hasSpeed;
 
-                    // Only the argument count defaults the speed to 1. An unparsable second
-                    // argument leaves speed as whatever TryParse wrote out.
-                    if (splittedParameters.Length >= 2)
-                    {
-                        hasSpeed = float.TryParse(splittedParameters[1], out speed);
-                    }
-                    else
+                    // A missing or unparsable second argument defaults the speed to 1.
+                    if (splittedParameters.Length < 2 || !float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out speed))
                     {
                         speed = 1;
                     }
 
-                    // The count check above allows at most two arguments, so this branch never
-                    // runs and the margin is always 0.5.
+                    // A third argument sets the margin; without it the margin is 0.5.
                     if (splittedParameters.Length == 3)
                     {
-                        hasSpeed = float.TryParse(splittedParameters[2], out margin);
+                        hasSpeed = float.TryParse(splittedParameters[2], NumberStyles.Float, CultureInfo.InvariantCulture, out margin);
                     }
                     else
                     {
@@ -351,11 +345,8 @@ namespace VELRALIX
 
                     float speed;
 
-                    if (splittedParameters.Length >= 2)
-                    {
-                        bool hasSpeed = float.TryParse(splittedParameters[1], out speed);
-                    }
-                    else
+                    // A missing or unparsable second argument defaults the speed to 1.
+                    if (splittedParameters.Length < 2 || !float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out speed))
                     {
                         speed = 1;
                     }
@@ -366,8 +357,8 @@ namespace VELRALIX
                         while (timer <= 1f)
                         {
 
-                            // Same easing as PanCloseOn. A speed of 0 or less never lets timer
-                            // pass 1, so the script stalls here.
+                            // Same easing as PanCloseOn. A speed of 0 or less given as a number
+                            // never lets timer pass 1, so the script stalls here.
                             timer += Time.deltaTime * speed;
                             Vector3 newPos = Vector2.Lerp(CutsceneCamera.ii.cam.transform.position, baseObject.transform.position, timer);
                             newPos.z = DefaultPosition.z;

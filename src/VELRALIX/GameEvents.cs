@@ -107,6 +107,7 @@ namespace VELRALIX {
             Debug.Log("Animate done");
 
             yield return new WaitForSeconds(0.5f);
+            this.isDone = true;
         }
 
     }
@@ -126,6 +127,7 @@ namespace VELRALIX {
             yield return CutsceneController.ii.StartCoroutine(VELRALIX_CameraEffects.ii.IFadeIn(fadeTime));
             Debug.Log("Fade Done");
             yield return new WaitForSeconds(0.01f);
+            this.isDone = true;
         }
     }
 
@@ -143,6 +145,7 @@ namespace VELRALIX {
             yield return CutsceneController.ii.StartCoroutine(VELRALIX_CameraEffects.ii.IFadeOut(fadeTime));
             Debug.Log("Fade Done");
             yield return new WaitForSeconds(0.01f);
+            this.isDone = true;
         }
     }
 
@@ -161,6 +164,8 @@ namespace VELRALIX {
         public override IEnumerator IExecute() {
             if (simultaneousEvents != null && simultaneousEvents.Count > 0) {
                 foreach(var ev in simultaneousEvents) {
+                    // Cleared first, so a child done in an earlier run is waited for again.
+                    ev.isDone = false;
                     CutsceneController.ii.StartCoroutine(ev.IExecute());
                 }
 
@@ -171,6 +176,7 @@ namespace VELRALIX {
                 }
                 yield return new WaitForSeconds(0.1f);
             }
+            this.isDone = true;
         }
 
         public override void Execute() {
@@ -403,9 +409,10 @@ namespace VELRALIX {
                 actor = VELRALIX_Player.ii;
             }
 
-            // zoom is compared with the current x scale. When they differ, the whole scale is
-            // multiplied by zoom: scale 2 with zoom 3 becomes 6.
-            float originalZoom = actor.transform.localScale.x;
+            // zoom is the x scale to reach, whichever way the actor faces. When it is set and
+            // differs from the current x scale, the whole scale is multiplied by zoom / x: scale 2
+            // with zoom 3 becomes 3.
+            float originalZoom = Mathf.Abs(actor.transform.localScale.x);
 
 
             SpriteRenderer actorBody = null;
@@ -435,8 +442,8 @@ namespace VELRALIX {
                 actorBody.enabled = true;
             }
 
-            if (zoom != originalZoom) {
-                actor.gameObject.transform.localScale = actor.gameObject.transform.localScale * zoom;
+            if (zoom != 0 && zoom != originalZoom) {
+                actor.gameObject.transform.localScale = actor.gameObject.transform.localScale * (zoom / originalZoom);
             }
 
             
@@ -518,6 +525,7 @@ namespace VELRALIX {
 
 
             yield return new WaitForSeconds(0.01f);
+            this.isDone = true;
         }
     }
 
@@ -538,11 +546,11 @@ namespace VELRALIX {
             }
 
             if (this.Object != null) {
-               // Movement is delegated to callerAction. With no Object, it goes to the caller's
-               // own sweet spot.
-               yield return CutsceneController.ii.StartCoroutine(this.callerAction.IMoveToSweetSpot(this.Object));
+               // The actor walks at the player's speed. With no Object, it goes to the caller's own
+               // sweet spot.
+               yield return CutsceneController.ii.StartCoroutine(actor.MoveTo(this.Object.SweetSpot, VELRALIX_PlayerMovement.ii.movementSpeed));
             } else {
-               yield return CutsceneController.ii.StartCoroutine(this.callerAction.IMoveToSweetSpot());
+               yield return CutsceneController.ii.StartCoroutine(actor.MoveTo(this.callerAction.interactiveObject.SweetSpot, VELRALIX_PlayerMovement.ii.movementSpeed));
             }
 
             this.isDone = true;
@@ -616,7 +624,8 @@ namespace VELRALIX {
             float _originalOrtoSize = Camera.main.orthographicSize;
 
             if (zoomType == ZoomType.ZoomIn || zoomType == ZoomType.ZoomInOut) {
-                c.transform.localPosition = go.transform.position;
+                // Only x and y follow the object; the camera keeps its own z.
+                c.transform.localPosition = new Vector3(go.transform.position.x, go.transform.position.y, c.transform.localPosition.z);
 
                 float _osize = 0;
                 if (go.GetComponent<SpriteRenderer>() != null) {
@@ -630,24 +639,26 @@ namespace VELRALIX {
 
 
                 // Each 0.01 s step shrinks the size by cinematicZoom / 100. With waitTime 1 and
-                // cinematicZoom 0.5 that is 0.005 per step, about 0.5 over 100 steps.
-                while (waitTime > 0) {
+                // cinematicZoom 0.5 that is 0.005 per step, about 0.5 over 100 steps. waitTime
+                // itself is left as set, so the next run waits as long.
+                float timeLeft = waitTime;
+                while (timeLeft > 0) {
                     c.orthographicSize -= cinematicZoom / 100;
-                    waitTime -= 0.01f;
+                    timeLeft -= 0.01f;
      
                     yield return new WaitForSeconds(0.01f);
                 }
-
-                // For ZoomInOut, the camera returns to the main camera's position and original
-                // size after the wait.
-                if (zoomType == ZoomType.ZoomInOut || zoomType == ZoomType.ZoomOut) {
-                    c.transform.position = Camera.main.transform.position;
-
-                    c.orthographicSize = _originalOrtoSize;
-                }
-
-                this.isDone = true;
             }
+
+            // For ZoomInOut after the wait, and for ZoomOut at once, the camera returns to the main
+            // camera's position and original size.
+            if (zoomType == ZoomType.ZoomInOut || zoomType == ZoomType.ZoomOut) {
+                c.transform.position = Camera.main.transform.position;
+
+                c.orthographicSize = _originalOrtoSize;
+            }
+
+            this.isDone = true;
             
         }
 
@@ -719,14 +730,17 @@ namespace VELRALIX {
             Vector2 From = Vector2.zero;
             Transform MainCamTransform = Camera.main.transform;
 
-            // Without from, the move starts at the main camera's position. to must be set.
-            if (from == null) {
+            // With specifyCordinates the move goes from FromV2 to ToV2. Otherwise, without from,
+            // it starts at the main camera's position, and to must be set.
+            if (specifyCordinates) {
+                From = FromV2;
+            } else if (from == null) {
                 From = MainCamTransform.position;
             } else {
                 From = from.SweetSpot;
             }
 
-            Vector2 To = to.SweetSpot;
+            Vector2 To = specifyCordinates ? ToV2 : to.SweetSpot;
 
 
 
@@ -741,12 +755,13 @@ namespace VELRALIX {
             finalPosition = To;
 
             float timer = 0f;
+            // A Speed left at 0 moves at 1.
+            float speed = Speed > 0 ? Speed : 1;
 
-            // timer grows by Speed per second, so a pass lasts about 1 / Speed seconds; Speed 2
-            // gives 0.5 s. Lerp clamps at 1, so the last step lands on the end point. With Speed 0
-            // the loop never exits.
+            // timer grows by speed per second, so a pass lasts about 1 / speed seconds; speed 2
+            // gives 0.5 s. Lerp clamps at 1, so the last step lands on the end point.
             while (timer <= 1f) {
-                timer += Time.deltaTime * Speed;
+                timer += Time.deltaTime * speed;
 
                 Vector3 newPos = Vector2.Lerp(startPosition, finalPosition, timer);
                 newPos.z = DefaultPosition.z;
@@ -760,7 +775,7 @@ namespace VELRALIX {
                 yield return new WaitForSeconds(WaitBeforePingPong);
                 timer = 0f;
                 while (timer <= 1f) {
-                    timer += Time.deltaTime * Speed;
+                    timer += Time.deltaTime * speed;
 
                     Vector3 newPos = Vector2.Lerp(finalPosition, startPosition, timer);
                     newPos.z = DefaultPosition.z;
@@ -821,16 +836,17 @@ namespace VELRALIX {
                 // Each step jitters the camera around its original position by up to shakeAmount
                 // in x and y.
                 Vector2 rndPos = Random.insideUnitSphere * shakeAmount;
-                CameraToShake.transform.position = (Vector2)originalPosition + rndPos;
-                // decreaseFactor scales how fast the remaining shake time drains.
-                shakeTime -= Time.deltaTime * decreaseFactor;
+                CameraToShake.transform.position = originalPosition + (Vector3)rndPos;
+                // decreaseFactor scales how fast the remaining shake time drains; each step drains
+                // the 0.1 s it waits.
+                shakeTime -= 0.1f * decreaseFactor;
                 
 
                 yield return new WaitForSeconds(0.1f);
             }
 
             shakeTime = defaultShakeTime;
-            CameraToShake.transform.localPosition = originalPosition;
+            CameraToShake.transform.position = originalPosition;
             this.isDone = true;
         }
 

@@ -13,8 +13,8 @@ namespace VELRALIX
         {
             var startPosition = (Vector2)gameObject.transform.position;
             
-            // timer is a field that is never reset, so running this event a second time skips the
-            // loop and leaves the object where it is.
+            // timer starts again from 0, so running this event a second time moves the object too.
+            timer = 0;
             while (timer <= 1)
             {
                 // movementSpeed is fractions of the path per second: at 0.5 the move takes about 2

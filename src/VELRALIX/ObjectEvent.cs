@@ -21,9 +21,8 @@ namespace VELRALIX
 				foreach (var item in gameEvents)
 			{
 				if(item == null) 	continue;
-				// Every OnInteractiveObjectAction message is checked here, not only those from
-				// this object.
-				if(e.Action == item.triggerAction) 	item.Execute();
+				// Only the actions of this listener's own object run its events.
+				if(e.Action == item.triggerAction && e.Object == interactiveObject) 	item.Execute();
 			}
 		}
 

@@ -35,16 +35,18 @@ namespace VELRALIX.Cutscenes {
             GameObject CutscenesActionsHolder;
 
 
-            // Child actions live on a child GameObject. An existing child CutsceneAction marks
-            // that holder for reuse; otherwise a new holder is created and parented here.
-            if (!gameObject.GetComponentInChildren<CutsceneAction>())
+            // Child actions live on a child GameObject. An existing CutsceneAction on a child, not
+            // on this object, marks that holder for reuse; otherwise a new holder is created and
+            // parented here.
+            var childAction = System.Array.Find(GetComponentsInChildren<CutsceneAction>(), a => a.gameObject != gameObject);
+            if (!childAction)
             {
                  CutscenesActionsHolder = new GameObject("Cutscenes Actions");
                  CutscenesActionsHolder.transform.parent = gameObject.transform;
                  this.CutscenesActionsHolder = CutscenesActionsHolder;
             }
             else
-                CutscenesActionsHolder = this.CutscenesActionsHolder = gameObject.GetComponentInChildren<CutsceneAction>().gameObject;
+                CutscenesActionsHolder = this.CutscenesActionsHolder = childAction.gameObject;
 
             // A filled slot is never overwritten. It has to be emptied first.
             if (combinedActions[index] != null)
@@ -68,6 +70,7 @@ namespace VELRALIX.Cutscenes {
         {
             if (combinedActions[index] != null)
             {
+                CutscenesActionsHolder = action.gameObject;
                 combinedActions[index] = null;
                 DestroyImmediate(action);
             
