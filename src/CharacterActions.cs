@@ -72,10 +72,8 @@ using Vexe.Runtime.Types;
 
 		public static void Combine() {
 
-			// This log reads FocusedObject.Name before the null check, so it throws when nothing
-			// is focused.
-			UnityEngine.Debug.Log("I will combine " + VELRALIX_Player.ii.SelectedInventoryObject + "  with  " + VELRALIX_Player.ii.FocusedObject.Name);
 			if(VELRALIX_Player.ii.FocusedObject && VELRALIX_Player.ii.SelectedInventoryObject) {
+				UnityEngine.Debug.Log("I will combine " + VELRALIX_Player.ii.SelectedInventoryObject + "  with  " + VELRALIX_Player.ii.FocusedObject.Name);
 				VELRALIX_Player.ii.SelectedInventoryObject.GetComponent<VELRALIX_Item>().combine();
 			}
 		}

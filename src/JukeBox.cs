@@ -14,11 +14,12 @@ public class JukeBox : MonoBehaviour {
 
 
 	public IEnumerator IPlayJukeBox() {
-		// Checks once a second; after the last clip, playback wraps back to index 0. An empty list
-		// makes the index lookup throw.
+		// Checks once a second; the first clip played is clipPlayingIndex's, and after the last clip
+		// playback wraps back to index 0. An empty list makes the index lookup throw.
 		while(true) {
 				if (audioSource.isPlaying == false)		{
-					clipPlayingIndex +=1;
+					if (audioSource.clip != null)
+						clipPlayingIndex +=1;
 					if((clipPlayingIndex) > musicCollection.Count-1)	{
 						clipPlayingIndex = 0;
 					}

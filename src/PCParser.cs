@@ -82,7 +82,7 @@ public static class PCParser {
             	}
             	else {
             		float floatValue 		= 0;
-            		if(float.TryParse(value, out floatValue)) {
+            		if(float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatValue)) {
             			setValue(varName, floatValue);
             		}
             		else {

@@ -5,14 +5,13 @@ public class VELRALIX_CloseUpCam : MonoBehaviour
 {
     public Camera cam;
     public Text closeUpText;
-    Text initialText;
+    TextAnchor initialAlignment;
     GraphicRaycaster rayCaster;
 
     public void Awake()
     {
-        // This keeps a reference to the same Text component, not a copy, so initialText.alignment
-        // always matches closeUpText.
-        initialText = closeUpText;
+        // The text's own alignment, restored when the camera flips back to the right.
+        initialAlignment = closeUpText.alignment;
         // The raycaster is toggled together with the camera so the close-up UI takes clicks only
         // while shown.
         rayCaster = GetComponentInChildren<GraphicRaycaster>();
@@ -49,9 +48,8 @@ public class VELRALIX_CloseUpCam : MonoBehaviour
         else
         {
             closeUpText.alignment = TextAnchor.MiddleLeft;
-            // Overwrites the MiddleLeft set just before with closeUpText's current alignment,
-            // since initialText is the same object.
-            closeUpText.alignment = initialText.alignment;
+            // Overwrites the MiddleLeft set just before with the alignment the text had at Awake.
+            closeUpText.alignment = initialAlignment;
             Vector3 TextPosition = closeUpText.rectTransform.anchoredPosition;
             TextPosition.x += closeUpText.rectTransform.rect.width;
             closeUpText.rectTransform.anchoredPosition = TextPosition;

@@ -160,11 +160,14 @@ public class VELRALIX_Dialogue : BetterBehaviour{
                 // The picked node becomes ActiveNode, so the caller's NextNode follows the chosen
                 // node's next.
                 dialog.ActiveNode = VELRALIX_DialogueGUI.ii.Buttons[VELRALIX_DialogueGUI.ii.ClickedButton].node;
-                // If the node names an actor, ActiveActor keeps its previous value. It is not
-                // looked up here.
+                // A node that names an actor is said by that actor, any other by the player.
                 if(dialog.ActiveNode.actor == null)
                 {
                     dialog.ActiveActor = VELRALIX_Player.ii;
+                }
+                else
+                {
+                    dialog.ActiveActor = dialog.GetNodeActor(dialog.ActiveNode);
                 }
                 // Reset to -1 so one click is handled only once.
                 VELRALIX_DialogueGUI.ii.ClickedButton = -1;

@@ -172,9 +172,8 @@ public class VELRALIX_Dialogue2 : BetterBehaviour {
 
     public void SetActiveNode(VELRALIX_Dialogue_BaseNode node)
     {
-        // Index is the global creation number. This picks the right entry only when that number
-        // equals the node's position in DialogList.
-        ActiveNode = node.Index;
+        // The node's position in DialogList, not its Index, which is the global creation number.
+        ActiveNode = DialogList.IndexOf(node);
     }
 
     /// <summary>

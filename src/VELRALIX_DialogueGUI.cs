@@ -23,6 +23,7 @@ public class VELRALIX_DialogueGUI :  BetterBehaviour{
         if (ii != null && ii != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         ii = this;
     }

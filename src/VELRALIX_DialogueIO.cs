@@ -217,7 +217,8 @@ public class VELRALIX_DialogueIO
                 break;
         }
 
-        if (resultId != null)
+        // An id that names no loaded node ends the walk.
+        if (resultId != null && this[resultId] != null)
         {
             this.Execute(this[resultId], client, textLevel);
         }
@@ -231,11 +232,14 @@ public class VELRALIX_DialogueIO
         }
         return false;
     }
-    VELRALIX.Actor GetNodeActor(Node node)
+    public VELRALIX.Actor GetNodeActor(Node node)
     {
-        
+        // No node, or a null or empty actor, keeps whoever is speaking now.
+        if (node == null)
+        {
+            return currentActor;
+        }
 
-        // Null or empty actor keeps whoever is speaking now.
         if(node.actor != null && node.actor != string.Empty)
         {
             return FindActorByString(node);

@@ -64,16 +64,14 @@ public class VELRALIX_OpenableContainer : VELRALIX_Openable {
 
             speech = VELRALIX_Defaults.ii.GetContainerAutoItemText();
 
-            foreach (VELRALIX_Item item in Items){
+            for (int i = 0; i < Items.Count; i++){
 
-                speech = speech + " " + item.getFriendlyName();
+                speech = speech + " " + Items[i].getFriendlyName();
 
-                // IndexOf returns the first match, so duplicate item references get the wrong
-                // separator.
-                if (Items.IndexOf(item) == Items.Count - 2){
+                if (i == Items.Count - 2){
                     speech += " and";
                 }
-                else if (Items.IndexOf(item) < Items.Count - 2){
+                else if (i < Items.Count - 2){
                     speech += " ,";
                 }
                 else{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using VELRALIX;
@@ -44,10 +45,49 @@ public class DateTests : SceneTest
     [Fact]
     public void AChoiceIsSaidByThePlayerAndTheConversationFollowsIt()
     {
+        var gui = VELRALIX_DialogueGUI.ii;
+        new GameObject("SecondGUI").AddComponent<VELRALIX_DialogueGUI>();
+        Host.Frame();
+        Assert.Same(gui, VELRALIX_DialogueGUI.ii);
+
         Act("Doris", ActorActions.Talk);
         var line = Choose(false);
         Assert.Equal(line, NextLine(Player));
         Assert.False(VELRALIX_DialogueGUI.ii.IsOpen);
+    }
+
+    [Fact]
+    public void AChoiceThatNamesAnActorIsSaidByThatActor()
+    {
+        Act("Doris", ActorActions.Talk);
+        RunUntil(() => VELRALIX_DialogueGUI.ii.IsOpen);
+        foreach (var button in VELRALIX_DialogueGUI.ii.Buttons.Where(b => !b.hidden)) button.node.actor = "Carl";
+        Assert.Equal(Choose(false), NextLine(Player));
+    }
+
+    class Client : VELRALIX_DialogueIO.IClient
+    {
+        public readonly List<string> visited = new List<string>();
+        public void Visit(VELRALIX_DialogueIO.Node node) { visited.Add(node.name); }
+        public void Text(VELRALIX_DialogueIO.Node node, int level) { }
+        public void Choice(VELRALIX_DialogueIO.Node node, IEnumerable<VELRALIX_DialogueIO.Node> choices) { }
+        public void Set(string key, string value) { }
+        public string Get(string key) { return null; }
+    }
+
+    [Fact]
+    public void ANextIdThatNamesNoNodeEndsTheWalkAndLeavesNoActiveNode()
+    {
+        var dialog = new VELRALIX_DialogueIO();
+        dialog.Load("[]");
+        dialog.Load("[{ \"id\": \"1\", \"type\": \"Text\", \"name\": \"Hi.\", \"actor\": \"Doris\", \"next\": \"9\" }]");
+        dialog.Begin(null);
+        var client = new Client();
+        dialog.Execute(dialog.ActiveNode, client);
+        Assert.Equal(new[] { "Hi." }, client.visited);
+        dialog.NextNode(dialog.ActiveNode);
+        Assert.Null(dialog.ActiveNode);
+        Assert.Same(Get<NPC>("Doris"), dialog.ActiveActor);
     }
 
     [Fact]

@@ -334,6 +334,8 @@ public class EventTests : SceneTest
     public void TheJukeBoxWrapsToTheFirstClip()
     {
         var jukeBox = Get<JukeBox>("JukeBox");
+        Assert.Same(jukeBox.musicCollection[0], jukeBox.audioSource.clip);
+        Host.RunSeconds(2);
         Assert.Same(jukeBox.musicCollection[1], jukeBox.audioSource.clip);
         Host.RunSeconds(3);
         Assert.Same(jukeBox.musicCollection[2], jukeBox.audioSource.clip);
@@ -370,5 +372,11 @@ public class EventTests : SceneTest
         Assert.Equal("Just me.", NextLine(Get<NPC>("Npc")));
         RunUntil(() => !CutsceneCamera.ii.cam.enabled, 3);
         Assert.False(VELRALIX_GameState.ii.CUTSCENE);
+
+        var dialogue = Get<VELRALIX_Dialogue2>("Dialogue2");
+        dialogue.DialogList.Insert(0, new VELRALIX_Dialogue2.VELRALIX_Dialogue_SayNode { Actor = Get<NPC>("Npc"), Speech = "Still me." });
+        dialogue.SetActiveNode(dialogue.DialogList[0]);
+        Commands.Call("Dialogue2", "VELRALIX_Dialogue2.TEST");
+        Assert.Equal("Still me.", NextLine(Get<NPC>("Npc")));
     }
 }

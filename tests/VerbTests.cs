@@ -75,6 +75,8 @@ public class VerbTests : SceneTest
     [Fact]
     public void CombiningTheKeyUnlocksTheDoorAndTheCoinIsUnusable()
     {
+        Player.FocusedObject = null;
+        CharacterActions.Combine();
         var door = Get<Openable>("Door");
         Act("Key", ActorActions.Take);
         RunUntil(() => Get<VELRALIX_Item>("Key").IsInInventory());

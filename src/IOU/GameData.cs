@@ -25,12 +25,12 @@ namespace IOU
         public DATA_TYPE Type { get { return _type; } }
 
         /// <summary>
-        /// Compares by the other value's type: text when it is a string, otherwise floats within
+        /// Compares text when either value is a string, otherwise floats within
         /// Mathf.Approximately.
         /// </summary>
         public bool Equals(GameData other)
         {
-            if (other.Type == DATA_TYPE.STRING)
+            if (other.Type == DATA_TYPE.STRING || _type == DATA_TYPE.STRING)
             {
                 return other._text == _text;
             }
