@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using VELRALIX;
@@ -32,9 +31,7 @@ public class EventTests : SceneTest
     {
         var cam = CutsceneCamera.ii.cam;
         cam.transform.position = new Vector3(0, 0, -10);
-        var culture = CultureInfo.CurrentCulture;
-        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-        try
+        InCommaDecimalCulture(() =>
         {
             Player.Say("<FadeOut(50)>Dark.\n<FadeIn(50)><Zoom(0.5,0.05)>Zoomed.\n<ClosingOn(Poster,0.5)>Close.");
             Assert.Equal("Dark.", NextLine(Player));
@@ -43,11 +40,7 @@ public class EventTests : SceneTest
             Assert.True(VELRALIX_CameraEffects.ii.FadedIn);
             Assert.True(cam.orthographicSize < Camera.main.orthographicSize);
             Assert.Equal("Close.", NextLine(Player));
-        }
-        finally
-        {
-            CultureInfo.CurrentCulture = culture;
-        }
+        });
         Assert.Equal(1.25f, cam.orthographicSize, 3);
         Assert.Equal(Get<Transform>("Poster").position + new Vector3(0, 0, -10), cam.transform.position);
 

@@ -98,16 +98,7 @@ public class RulesTests : SceneTest
         var values = new DataContainer();
         string header = null;
         int closed = 0;
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-        try
-        {
-            PCParser.ParseDataFile(file, h => header = h, () => { }, () => closed++, (k, v) => values[k] = v);
-        }
-        finally
-        {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
-        }
+        InCommaDecimalCulture(() => PCParser.ParseDataFile(file, h => header = h, () => { }, () => closed++, (k, v) => values[k] = v));
         Assert.Equal("Entry", header);
         Assert.Equal(1, closed);
         Assert.Equal(DATA_TYPE.INT, values["Count"].Type);

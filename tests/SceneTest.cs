@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -67,6 +68,21 @@ public abstract class SceneTest : IDisposable
             Host.Frame();
         }
         Assert.True(condition(), "condition not reached in " + seconds + " s");
+    }
+
+    /// <summary>Runs the action with the machine's culture set to one that writes decimals with a comma.</summary>
+    protected static void InCommaDecimalCulture(Action action)
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            action();
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     /// <summary>Waits until the speaker's text holds something, and returns it whole.</summary>
