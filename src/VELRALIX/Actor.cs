@@ -58,7 +58,7 @@ namespace VELRALIX {
                 _talking = value; SyncWithAnimator(); }
         }
         private bool _walking;
-        private Coroutine walking;
+        private Coroutine walkingRoutine;
         [Show]
         [Category("ActorState")]
         public bool WALKING {
@@ -323,11 +323,11 @@ namespace VELRALIX {
                 if (WALKING) {
                     // A new walk while already walking stops the walk in progress, and only that,
                     // before starting the new path; speech goes on.
-                    StopCoroutine (walking);
+                    StopCoroutine (walkingRoutine);
                 }
                 LOCKED = true;
                 WALKING = true;
-                yield return walking = StartCoroutine (MoveAlongPath (this.transform.position, speed));
+                yield return walkingRoutine = StartCoroutine (MoveAlongPath (this.transform.position, speed));
             }
             yield return new WaitForSeconds (0.1f);
         }
