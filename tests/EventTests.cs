@@ -183,7 +183,7 @@ public class EventTests : SceneTest
         delete.Invoke(combined, new object[] { combined.combinedActions[1], 1 });
         Assert.Null(combined.combinedActions[1]);
         var field = typeof(CutsceneAction_CombinedCutscene).GetField("ActionToAdd", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-        field.SetValue(combined, List.DebugLog);
+        field.SetValue(combined, CutsceneActionsList.DebugLog);
         combined.combinedActions.Add(null);
         combined.AddAction(null, 2);
         var added = combined.combinedActions[2];

@@ -44,16 +44,16 @@ namespace VELRALIX {
             CutsceneCamera.ii.Disable(this);
         }
 
-        public static void AddCutsceneActionInstance(List type, GameObject holder, List<CutsceneAction> actions, int index) {
+        public static void AddCutsceneActionInstance(CutsceneActionsList type, GameObject holder, List<CutsceneAction> actions, int index) {
             Type actionType = null;
             switch (type) {
-                case List.MoveTo:
+                case CutsceneActionsList.MoveTo:
                     actionType = typeof(CutsceneAction_MoveTo);
                     break;
-                case List.DebugLog:
+                case CutsceneActionsList.DebugLog:
                     actionType = typeof(CutsceneAction_DebugLog);
                     break;
-                case List.CombinedCutscene:
+                case CutsceneActionsList.CombinedCutscene:
                     actionType = typeof(CutsceneAction_CombinedCutscene);
                     break;
             }

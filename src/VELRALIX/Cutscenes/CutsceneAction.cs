@@ -12,7 +12,7 @@ namespace VELRALIX.Cutscenes {
     /// <summary>
     /// The CutsceneAction types an Add button can create; None means nothing is selected.
     /// </summary>
-    public enum List {
+    public enum CutsceneActionsList {
         None, MoveTo, DebugLog, CombinedCutscene
     }
 

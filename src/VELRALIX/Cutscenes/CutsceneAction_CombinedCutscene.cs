@@ -15,7 +15,7 @@ namespace VELRALIX.Cutscenes {
         GameObject CutscenesActionsHolder;
 
         [Button("ShowInHierarchy", "Show/Hide Child"), Show]
-        private List ActionToAdd;
+        private CutsceneActionsList ActionToAdd;
 
         [Display(Seq.Third)]
         [Button("AddAction", "Add"),
@@ -25,8 +25,8 @@ namespace VELRALIX.Cutscenes {
         [Hide,Category("Setup")]
         public void AddAction(CutsceneAction action, int index)
         {
-            // A value of zero means no action type is selected, so nothing is added.
-            if ((int)ActionToAdd == 0)
+            // None means no action type is selected, so nothing is added.
+            if (ActionToAdd == CutsceneActionsList.None)
             {
                 Debug.LogWarning("Nothing is Added, make sure to selecet an  *Action To Add*  on top of the cutscene Component");
                 return;
@@ -90,12 +90,12 @@ namespace VELRALIX.Cutscenes {
 
         }
 
-        void ShowInHierarchy(List ignore)
+        void ShowInHierarchy(CutsceneActionsList ignore)
         {
             if (CutscenesActionsHolder != null)
             {
                 // XOR toggles the flag, so each press flips visibility.
-                CutscenesActionsHolder.hideFlags ^= HideFlags.HideInHierarchy; ;
+                CutscenesActionsHolder.hideFlags ^= HideFlags.HideInHierarchy;
 
                 
                 var test = new GameObject("GameObject");
