@@ -40,9 +40,9 @@ public class Date : BaseBehaviour
 		// the current candidate's sheet; if no frame matches, the sprite is left unchanged.
 		var sprites = Resources.LoadAll<Sprite>("Boxes/"+ baseSpriteName);
 		var spritename = sRenderer.sprite.name;
-		var thing = System.Array.Find(sprites,item => item.name == spritename);
-		if(thing)	{
-			sRenderer.sprite = thing;
+		var frame = System.Array.Find(sprites,item => item.name == spritename);
+		if(frame)	{
+			sRenderer.sprite = frame;
 		}
 	}
 

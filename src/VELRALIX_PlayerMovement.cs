@@ -92,17 +92,17 @@ public class VELRALIX_PlayerMovement : MonoBehaviour {
 
 
         // Hot spots
-        RaycastHit2D hostpotHit;
+        RaycastHit2D hotspotHit;
 
         // The hotspot ray goes straight up for the collider height. The first interactive collider
         // it hits becomes the focus and drives the hotspot text.
         Vector3 startOffset2 = player.transform.position;
         Debug.DrawRay(startOffset2, Vector3.up * this.boxCollider.size.y, Color.red);
-        hostpotHit = Physics2D.Raycast(startOffset2, Vector3.up, this.boxCollider.size.y, VELRALIX_Defaults.ii.InteractiveLayer);
-        if (hostpotHit) {
+        hotspotHit = Physics2D.Raycast(startOffset2, Vector3.up, this.boxCollider.size.y, VELRALIX_Defaults.ii.InteractiveLayer);
+        if (hotspotHit) {
             
-            VELRALIX_Player.ii.FocusedObject = hostpotHit.collider.gameObject.GetComponent<InteractiveObject>();
-            VELRALIX_HotSpotsGUI.ii.UpdateText(hostpotHit.collider.gameObject.GetComponent<InteractiveObject>());
+            VELRALIX_Player.ii.FocusedObject = hotspotHit.collider.gameObject.GetComponent<InteractiveObject>();
+            VELRALIX_HotSpotsGUI.ii.UpdateText(hotspotHit.collider.gameObject.GetComponent<InteractiveObject>());
             VELRALIX_Player.ii.ONHOSTSPOT = true;
 
         } else {

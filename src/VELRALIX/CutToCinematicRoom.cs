@@ -10,18 +10,18 @@ namespace VELRALIX
     {
         public CinematicRoom room;
 
-        Vector3 originalCameraTransform;
+        Vector3 originalCameraPosition;
 
         public override IEnumerator IExecute()
         {
-            originalCameraTransform = Camera.main.transform.position;
+            originalCameraPosition = Camera.main.transform.position;
             Camera.main.transform.position = room.transform.position;
             CutsceneCamera.ii.AlignWithMainCamera();
             // Runs the room's action on the cutscene controller and waits for it, so the camera
             // stays in the room until that action finishes.
             yield return CutsceneController.ii.StartCoroutine(room.ExecuteAction());
 
-            Camera.main.transform.position = originalCameraTransform;
+            Camera.main.transform.position = originalCameraPosition;
             CutsceneCamera.ii.AlignWithMainCamera();
             yield return new WaitForSeconds(0.01f);
             // Set only after the camera is restored, so whatever waits on isDone resumes with the

@@ -162,8 +162,7 @@ namespace VELRALIX
             {
                 // Lerps from the alpha at the start of the fade; with aTime 0.5 it takes about 0.5
                 // seconds. An aTime of 0 produces infinity and ends after one frame.
-                var newColor = Mathf.Lerp(alpha, aValue, t);
-                canvasGroup.alpha = newColor;
+                canvasGroup.alpha = Mathf.Lerp(alpha, aValue, t);
                 yield return null;
                 t += Time.deltaTime / aTime;
             }

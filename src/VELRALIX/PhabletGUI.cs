@@ -208,8 +208,7 @@ namespace VELRALIX
             float alpha = canvasGroup.alpha;
             for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / aTime)
             {
-                float newColor = Mathf.Lerp(alpha, aValue, t);
-                canvasGroup.alpha = newColor;
+                canvasGroup.alpha = Mathf.Lerp(alpha, aValue, t);
                 yield return null;
             }
             // The loop stops with t below 1, so the target alpha is set exactly here.

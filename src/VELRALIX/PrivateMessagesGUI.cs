@@ -88,8 +88,7 @@ namespace VELRALIX
             float alpha = canvasGroup.alpha;
             for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / aTime)
             {
-                float newColor = Mathf.Lerp(alpha, aValue, t);
-                canvasGroup.alpha = newColor;
+                canvasGroup.alpha = Mathf.Lerp(alpha, aValue, t);
                 yield return null;
             }
             canvasGroup.alpha = aValue;
