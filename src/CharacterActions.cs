@@ -55,10 +55,10 @@ using Vexe.Runtime.Types;
 				if(VELRALIX_Player.ii.FocusedObject.GetComponent<VELRALIX.Openable>() != null && 
 				   VELRALIX_Player.ii.FocusedObject.GetComponent<VELRALIX.Openable>().State == OpenableStates.Closed) 
 				{
-					VELRALIX_Player.ii.FocusedObject.GetComponent<VELRALIX.Openable>().Execute((Actor)VELRALIX_Player.ii);
+					VELRALIX_Player.ii.FocusedObject.GetComponent<VELRALIX.Openable>().Execute(VELRALIX_Player.ii);
 					return;
 				}
-				VELRALIX_Player.ii.FocusedObject.GetComponent<VELRALIX.Exit>().Execute((Actor)VELRALIX_Player.ii);
+				VELRALIX_Player.ii.FocusedObject.GetComponent<VELRALIX.Exit>().Execute(VELRALIX_Player.ii);
 			}
 		}
 

@@ -62,8 +62,8 @@ public class VELRALIX_Grid : BaseBehaviour
                                                      + Vector2.up * (y * nodeDiameter + nodeRadius);
                 // A node counts as walkable when it overlaps the walkable mask and nothing on the
                 // unwalkable mask.
-                bool walkable = Physics2D.OverlapCircle(worldPoint, nodeRadius, (int)VELRALIX_Defaults.ii.walkableMask);
-                bool unwalkable = Physics2D.OverlapCircle(worldPoint, nodeRadius, (int)VELRALIX_Defaults.ii.unWalkableMask);	
+                bool walkable = Physics2D.OverlapCircle(worldPoint, nodeRadius, VELRALIX_Defaults.ii.walkableMask);
+                bool unwalkable = Physics2D.OverlapCircle(worldPoint, nodeRadius, VELRALIX_Defaults.ii.unWalkableMask);	
 				
 				if(unwalkable)
 				{

@@ -36,7 +36,7 @@ namespace IOU
         public string name // friendly access to the Name attribute
         {
             get { return (string)this["Name"]; }
-            set { this["Name"] = (GameData)value; }
+            set { this["Name"] = value; }
         }
 
         public override string ToString()

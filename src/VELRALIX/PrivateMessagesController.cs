@@ -90,7 +90,7 @@ namespace VELRALIX
 			(header) => 
                 {
                     msg = new PrivateMessage();
-                    msg["Name"] = (GameData)header;
+                    msg["Name"] = header;
                 },
 					() => {},
 				() => 

@@ -153,7 +153,7 @@ namespace VELRALIX{
                     //The following is true and tested, not really sure why
                     //startNode and targetNode worldpositions have to be reversed. DONT KNOW WHY!!!
                     //for some reason using inverted direction always gives closest position and not farthest away.
-                    Vector2 newWorldPos = Vector2.Lerp(targetNode.worldPosition, startNode.worldPosition, (float)i / 30f);
+                    Vector2 newWorldPos = Vector2.Lerp(targetNode.worldPosition, startNode.worldPosition, i / 30f);
 
                     VELRALIX_Node newTargetNode = WalkableArea.ii.grid.GetNodeFromWorldPoint(newWorldPos);
 

@@ -52,7 +52,7 @@ namespace VELRALIX.UI.PhabletPanels
 				// together.
 				if(!rightPanelDict.ContainsKey(e.Username))
 				{
-					var newButton = (GameObject)Instantiate (leftButtonPrefab);
+					var newButton = Instantiate (leftButtonPrefab);
 					// The lambda captures e, so every button click passes the username it was
 					// created for.
 					newButton.GetComponent<Button> ().onClick.AddListener (() => {
@@ -65,7 +65,7 @@ namespace VELRALIX.UI.PhabletPanels
 					rightPanelDict.Add (e.Username, new List<GameObject> ());
 				}
 
-				var newPM = (GameObject)Instantiate (rightButtonPrefab);
+				var newPM = Instantiate (rightButtonPrefab);
 
 				newPM.transform.SetParent (rightButtonPanel.transform);
 				newPM.transform.localScale = Vector3.one;
