@@ -338,7 +338,6 @@ namespace VELRALIX {
         /// </summary>
         IEnumerator MoveAlongPath(Vector2 startPosition, float speed) {
             Vector3 previousPosition = Vector3.zero;
-            Vector3 finalPos = Vector3.zero;
             //we pass through all the path
             for (int i=0; i < WalkableArea.ii.grid.path.Count; i++) {
                 float timer = 0f;
@@ -364,8 +363,7 @@ namespace VELRALIX {
                 }
 
                 // Snaps to the exact node because the lerp can overshoot or end short of it.
-                finalPos = WalkableArea.ii.grid.path[i].worldPosition;
-                transform.position = finalPos;
+                transform.position = WalkableArea.ii.grid.path[i].worldPosition;
                 startPosition = WalkableArea.ii.grid.path[i].worldPosition;
             }
 
@@ -422,8 +420,7 @@ namespace VELRALIX {
         }
 
         Vector3 UpdateZAxis(Vector3 vector) {
-            Vector3 zAxis = new Vector3(vector.x, vector.y, vector.y);
-            return zAxis;
+            return new Vector3(vector.x, vector.y, vector.y);
         }
 
         public static void SkipNextText(bool condition) {

@@ -72,10 +72,9 @@ namespace VELRALIX
                 return;
             }
 
-            Datalog log = null;
             // Index is the position in the dictionary's entry order, which depends on the order of
             // parsing.
-            log = datalogList.ToKVPList().GetValueAt(index);
+            Datalog log = datalogList.ToKVPList().GetValueAt(index);
 
             if (log != null)
             {

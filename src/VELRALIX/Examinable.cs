@@ -80,13 +80,11 @@ namespace VELRALIX
 
         public string ExamineLinear()
         {
-            string message;
             if (examineText.Length > 0)
             {
                 // examineCount must stay below examineText.Length; countExaminations keeps it
                 // there for the linear modes.
-                message = examineText[examineCount];
-                return message;
+                return examineText[examineCount];
             }
             // An empty examineText falls back to the random texts.
             return ExamineRandom();
@@ -98,8 +96,7 @@ namespace VELRALIX
         /// </summary>
         public string ExamineRandom()
         {
-            string message = useRandomDefaultsTexts || RandomText.Length == 0 ? VELRALIX_Defaults.ii.GetExamineDefaults() : RandomText[UnityEngine.Random.Range(0, RandomText.Length)];
-            return message;
+            return useRandomDefaultsTexts || RandomText.Length == 0 ? VELRALIX_Defaults.ii.GetExamineDefaults() : RandomText[UnityEngine.Random.Range(0, RandomText.Length)];
         }
 
         public string ExamineLinearThenRandom()

@@ -205,13 +205,12 @@ namespace VELRALIX
 
                     if (splittedParameters.Length == 2)
                     {
-                        bool hasMargin = float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out margin);
+                        float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out margin);
                     }
 
                     if (hasObject)
                     {
                         Camera c = CutsceneCamera.ii.cam;
-                        float _originalOrtoSize = Camera.main.orthographicSize;
                         float _osize = 0.0f;
 
                         // Half the height of the sprite, else the object's collider, else a child
@@ -252,7 +251,6 @@ namespace VELRALIX
                     }
 
                     float timer = 0f;
-                    float _originalOrtoSize = Camera.main.orthographicSize;
                     float _osize = 0.0f;
                     float margin = 0.0f;
 
@@ -263,7 +261,6 @@ namespace VELRALIX
                     bool hasObject = VELRALIX_Defaults.ii.interactiveObjects.TryGetValue(splittedParameters[0], out baseObject);
 
                     float speed;
-                    bool hasSpeed;
 
                     // A missing or unparsable second argument defaults the speed to 1.
                     if (splittedParameters.Length < 2 || !float.TryParse(splittedParameters[1], NumberStyles.Float, CultureInfo.InvariantCulture, out speed))
@@ -274,7 +271,7 @@ namespace VELRALIX
                     // A third argument sets the margin; without it the margin is 0.5.
                     if (splittedParameters.Length == 3)
                     {
-                        hasSpeed = float.TryParse(splittedParameters[2], NumberStyles.Float, CultureInfo.InvariantCulture, out margin);
+                        float.TryParse(splittedParameters[2], NumberStyles.Float, CultureInfo.InvariantCulture, out margin);
                     }
                     else
                     {

@@ -748,11 +748,8 @@ namespace VELRALIX {
             // Only z is kept from the cutscene camera, so the 2D lerp does not change its depth.
             Vector3 DefaultPosition = CutsceneCamera.ii.cam.transform.position;
 
-            Vector2 startPosition = Vector2.zero;
-            Vector2 finalPosition = Vector2.zero;
-
-            startPosition = From;
-            finalPosition = To;
+            Vector2 startPosition = From;
+            Vector2 finalPosition = To;
 
             float timer = 0f;
             // A Speed left at 0 moves at 1.

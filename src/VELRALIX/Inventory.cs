@@ -58,12 +58,7 @@ namespace VELRALIX{
 				isPopupOpen = false;
 			}
 			public bool isEmpty(){
-				bool _ret;
-				if(item != null)
-					_ret = false;
-				else
-					_ret = true;
-				return _ret;
+				return item == null;
 			}
 			
 			public override string ToString(){
@@ -123,8 +118,7 @@ namespace VELRALIX{
 			// Empty slots cannot be selected, and selectedSlot then keeps its previous value.
 			if(slots[index].item != null){
 				slots[index].slotGameObject.GetComponent<Image>().color = Color.red;
-				VELRALIX_Item _itemo = slots[index].item;
-				VELRALIX_Player.ii.SelectedInventoryObject = _itemo;
+				VELRALIX_Player.ii.SelectedInventoryObject = slots[index].item;
 	            VELRALIX_GameState.ii.INVENTORY_ITEM_SELECTED = true;
 				selectedSlot = index;
 			}
@@ -135,7 +129,6 @@ namespace VELRALIX{
 		public void DeSelectSlot(int index){
 			if(slots[index].item != null){
 				slots[index].slotGameObject.GetComponent<Image>().color = Color.white;
-				VELRALIX_Item _itemo = slots[index].item;
 				VELRALIX_Player.ii.SelectedInventoryObject = null;
 	            VELRALIX_GameState.ii.INVENTORY_ITEM_SELECTED = false;
 			}

@@ -23,9 +23,6 @@ namespace VELRALIX{
             string[] fileContents = File.ReadAllLines(path);
 
             bool insideBlock = false;
-            bool insideTask = false;
-            // insideTask and lastPropertyHeader are assigned but never read.
-            string lastPropertyHeader = string.Empty;
             for (int i = 0; i < fileContents.Length; ++i) {
                 string line = (fileContents[i]).Trim();
                 if (string.IsNullOrEmpty(line) || line.StartsWith("//"))

@@ -99,8 +99,7 @@ namespace VELRALIX{
 	        if(!IsWalkable)
 	            return null;
 	
-	        VELRALIX_Grid _aux = GetComponentInChildren<VELRALIX_Grid>();
-	        return _aux;
+	        return GetComponentInChildren<VELRALIX_Grid>();
 	    }
 	
 	    public bool IsWalkable

@@ -103,7 +103,6 @@ namespace VELRALIX.UI.PhabletPanels
 				{
 					i.SetActive (true);
 				}
-            Phablet.PrivateMessagesDic Inbox = Phablet.ii.Inbox;
             Debug.Log(username);
         }
     }
