@@ -6,7 +6,7 @@ using VELRALIX;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on in the game's own types: pathfinding, speech formatting, the data
+/// The rules the game rests on in its own types: pathfinding, speech formatting, the data
 /// parser and its value typing.
 /// </summary>
 public class RulesTests : SceneTest
