@@ -32,9 +32,6 @@ namespace VELRALIX.Cutscenes {
                 return;
             }
 
-            GameObject CutscenesActionsHolder;
-
-
             // Child actions live on a child GameObject. An existing CutsceneAction on a child, not
             // on this object, marks that holder for reuse; otherwise a new holder is created and
             // parented here.
@@ -43,10 +40,9 @@ namespace VELRALIX.Cutscenes {
             {
                  CutscenesActionsHolder = new GameObject("Cutscenes Actions");
                  CutscenesActionsHolder.transform.parent = gameObject.transform;
-                 this.CutscenesActionsHolder = CutscenesActionsHolder;
             }
             else
-                CutscenesActionsHolder = this.CutscenesActionsHolder = childAction.gameObject;
+                CutscenesActionsHolder = childAction.gameObject;
 
             // A filled slot is never overwritten. It has to be emptied first.
             if (combinedActions[index] != null)
