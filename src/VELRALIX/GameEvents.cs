@@ -748,9 +748,6 @@ namespace VELRALIX {
             // Only z is kept from the cutscene camera, so the 2D lerp does not change its depth.
             Vector3 DefaultPosition = CutsceneCamera.ii.cam.transform.position;
 
-            Vector2 startPosition = From;
-            Vector2 finalPosition = To;
-
             float timer = 0f;
             // A Speed left at 0 moves at 1.
             float speed = Speed > 0 ? Speed : 1;
@@ -760,7 +757,7 @@ namespace VELRALIX {
             while (timer <= 1f) {
                 timer += Time.deltaTime * speed;
 
-                Vector3 newPos = Vector2.Lerp(startPosition, finalPosition, timer);
+                Vector3 newPos = Vector2.Lerp(From, To, timer);
                 newPos.z = DefaultPosition.z;
                 CutsceneCamera.ii.gameObject.transform.position = newPos;
 
@@ -774,7 +771,7 @@ namespace VELRALIX {
                 while (timer <= 1f) {
                     timer += Time.deltaTime * speed;
 
-                    Vector3 newPos = Vector2.Lerp(finalPosition, startPosition, timer);
+                    Vector3 newPos = Vector2.Lerp(To, From, timer);
                     newPos.z = DefaultPosition.z;
                     CutsceneCamera.ii.gameObject.transform.position = newPos;
 
